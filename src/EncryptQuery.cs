@@ -1,0 +1,28 @@
+using System;
+using System.Linq;
+using System.Text;
+
+namespace MerchantSeas
+{
+    public class EncryptQuery
+    {
+        // Placeholder key: supply the 100 shared key values.
+        static int[] keyArray = new int[100];
+
+        public static string Encrypt(string textToEncrypt) {
+            textToEncrypt = (Misc.unixTimestamp()+App.timeOffset) + textToEncrypt;
+
+            StringBuilder inSb = new StringBuilder(textToEncrypt);
+            StringBuilder outSb = new StringBuilder(textToEncrypt.Length * 3);
+            Char c;
+            for (int i = 0; i < textToEncrypt.Length; i++) {
+                c = inSb[i];                
+                int ci = c + keyArray[i%100];
+                string cTemp = ci.ToString("000");                
+                outSb.Append(cTemp);
+            }
+
+            return outSb.ToString();
+        }
+    }
+}
