@@ -63,8 +63,13 @@ namespace MerchantSeas
 
         public static Texture2D splashTex;
 
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        public static extern UInt32 MessageBox(IntPtr hWnd, String text, String caption, UInt32 type);
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern int SDL_ShowSimpleMessageBox(UInt32 flags, String title, String message, IntPtr window);
+
+        public static UInt32 MessageBox(IntPtr hWnd, String text, String caption, UInt32 type)
+        {
+            return (UInt32)SDL_ShowSimpleMessageBox(type, caption, text, hWnd);
+        }
 
         public App()
         {
@@ -173,13 +178,13 @@ namespace MerchantSeas
         
             if (App.state == STATE.splash)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(splashTex, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
             else if (App.state == STATE.login)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 Login.draw();
                 MouseHandler.draw();
                 spriteBatch.End();
@@ -187,16 +192,16 @@ namespace MerchantSeas
             }
             else
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 map.draw();
                 spriteBatch.End();
 
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.None);
+                spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.NonPremultiplied);
                 foreach (KeyValuePair<int, Ship> s in ships)
                     s.Value.draw();
                 spriteBatch.End();
 
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                 foreach (KeyValuePair<int, Ship> s in ships)
                     s.Value.drawText();

@@ -20,6 +20,12 @@ namespace MerchantSeas
         }
 
         //Absolute position, draws in relative position
+        public static void drawRelative(Texture2D tex, Vector2 loc)
+        {
+            drawRelative(tex, loc, Color.White);
+        }
+
+        //Absolute position, draws in relative position
         public static void drawRelative(Texture2D tex, Vector2 loc, Color color)
         {
             App.spriteBatch.Draw(tex, new Vector2(loc.X - x, loc.Y - y), color);

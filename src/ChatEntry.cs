@@ -12,9 +12,9 @@ namespace MerchantSeas
         public int price;
         public int experience;
         public Nation.NAME nation;
-        public Microsoft.Xna.Framework.Graphics.Color color;
+        public Color color;
 
-        public ChatEntry( string text, string userName, ChatLog.ACTIONTYPE actionType, int amount, Goods.TYPE goodType, int price, int experience, Nation.NAME nation, Microsoft.Xna.Framework.Graphics.Color color)
+        public ChatEntry( string text, string userName, ChatLog.ACTIONTYPE actionType, int amount, Goods.TYPE goodType, int price, int experience, Nation.NAME nation, Color color)
         {
             this.text = text;
             this.userName = userName;
@@ -38,7 +38,7 @@ namespace MerchantSeas
             price = 0;
             experience = 0;
             nation = Nation.NAME.Neutral;
-            color = Microsoft.Xna.Framework.Graphics.Color.White;
+            color = Color.White;
         }
     }
 }

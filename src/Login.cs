@@ -38,7 +38,7 @@ namespace MerchantSeas
     {
       loginTex = Misc.loadTex("Images/login/login");
 
-      blackTexture = new Texture2D(App.game.graphics.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+      blackTexture = new Texture2D(App.game.graphics.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
       blackTexture.SetData(new[] { new Color(0f, 0f, 0f, 1f) });
 
       maxLength = new int[3];

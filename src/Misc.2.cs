@@ -32,6 +32,11 @@ namespace MerchantSeas
 
         // Draws a string with a black shadow
         // "center" is centered in both directions, "centerX" and "centerY" do as the name implies and can be used in conjunction
+        public static void shadow(SpriteFont font, string text, Vector2 loc, Color color)
+        {
+            shadow(font, text, loc, color, false);
+        }
+
         public static void shadow(SpriteFont font, string text, Vector2 loc, Color color, bool center)
         {
             if (center)

@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -29,7 +28,7 @@ namespace MerchantSeas
 
     public override void loadContent()
     {
-      tex = Misc.loadTex("Images/stores/shipyard");
+      this.tex = Misc.loadTex("Images/stores/shipyard");
       emptyShipSlot = Misc.loadTex("Images/UI/empty_ship_slot");
 
       foreach (Ship.TYPE t in Enum.GetValues(typeof(Ship.TYPE)))

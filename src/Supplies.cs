@@ -30,16 +30,16 @@ namespace MerchantSeas {
        public override void loadContent() {
             tex = Misc.loadTex("Images/stores/supplies");
 
-            buyButton = addToList(x, y, 255, 179, TYPE.btn80, 1.0f, buySelectedSupplies, Button.buttonList, "hover", "cash");
-            addToList(x, y, 425, 5, TYPE.btnX, 1.0f, Port.leaveStore, Button.buttonList);
+            buyButton = Element.addToList(x, y, 255, 179, Element.TYPE.btn80, 1.0f, buySelectedSupplies, buttonList, "hover", "cash");
+            Element.addToList(x, y, 425, 5, Element.TYPE.btnX, 1.0f, Port.leaveStore, buttonList);
 
-            Button btn = addToList(x, y, 355, 179, TYPE.btn80, 1.0f, begSupplies, Button.buttonList);
+            Button btn = Element.addToList(x, y, 355, 179, Element.TYPE.btn80, 1.0f, begSupplies, buttonList);
             btn.tooltip = "Beg for supplies from the locals if you're stranded.";
             btn.tooltipX = x + 400;
             btn.tooltipY = y + 175;
 
 
-            slider = addToList(x, y, 20, 182, 20, 120, Button.buttonList);
+            slider = Element.addToList(x, y, 20, 182, 20, 120, buttonList);
 
             if (sliderX != 0) {
                 slider.position.X = sliderX;
@@ -76,7 +76,7 @@ namespace MerchantSeas {
             
             Misc.draw(merchant, x,y,8,8);
 
-            foreach (Element b in Button.buttonList) {
+            foreach (Element b in buttonList) {
                 b.draw();
             }            
 

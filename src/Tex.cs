@@ -123,9 +123,9 @@ namespace MerchantSeas {
 			btnCastleDisabled = Misc.loadTex("Images/buttons/btn_castle_disabled");
 
             // Create single-pixel plain backgrounds for text areas.
-            textBackground = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+            textBackground = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
             textBackground.SetData<Color>(new Color[] { new Color(206, 195, 170) });
-            textDarkBackground = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+            textDarkBackground = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
             textDarkBackground.SetData<Color>(new Color[] { new Color(123, 74, 41) });
 
 		}

@@ -75,9 +75,9 @@ namespace MerchantSeas {
                 enterSuppliesButton.disabled = false;
                 enterTradeStoreButton.disabled = false;
                 enterShipyardButton.disabled = false;
-                enterTavernButton.disabled = (Port.waitress[App.ship.port] == Waitress.TYPE.None);
-                enterInvestorButton.disabled = !(Port.capitals[App.ship.port] == Port.CAPITAL.No);
-                enterCastleButton.disabled = Port.capitals[App.ship.port] == Port.CAPITAL.No;
+                enterTavernButton.disabled = (Port.waitress[App.ship.port] == Waitress.NAME.none);
+                enterInvestorButton.disabled = !(Port.capitals[App.ship.port] == Nation.NAME.Neutral);
+                enterCastleButton.disabled = Port.capitals[App.ship.port] == Nation.NAME.Neutral;
             } else {
                 changeStatusButton.disabled = false;
                 leavePortButton.disabled = true;

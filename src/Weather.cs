@@ -40,7 +40,7 @@ namespace MerchantSeas
 		{
 			setWeather();
 
-			darknessTexture = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+			darknessTexture = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
 			darknessTexture.SetData(new Color[] { new Color((byte)0, (byte)0, (byte)0, (byte)0) });
 			
 			cloudTexture = Misc.loadTex("Images/weather/clouds");
