@@ -33,8 +33,8 @@ namespace MerchantSeas
         public static void loadContent()
         {
             tex = Misc.loadTex("Images/UI/playerInfo3");
-            good1 = Misc.loadTex("Images/Goods/24/none_1_24");
-            good2 = Misc.loadTex("Images/Goods/24/none_1_24");
+            good1 = Misc.loadTex("Images/Goods/24/None_1_24");
+            good2 = Misc.loadTex("Images/Goods/24/None_1_24");
             portrait = Misc.loadTex("Images/Portraits/blank_portrait");
             xButton = Element.addToList(x, y, 165, 5, Element.TYPE.btnX, 1.0f, hide, buttonList);
         }

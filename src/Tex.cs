@@ -95,7 +95,7 @@ namespace MerchantSeas {
             foreach (Goods.TYPE i in Enum.GetValues(typeof(Goods.TYPE))) {
 				goods[i] = Misc.loadTex("Images/Goods/" + i.ToString());
 			}
-			none_24 = Misc.loadTex("Images/Goods/24/none_1_24");
+			none_24 = Misc.loadTex("Images/Goods/24/None_1_24");
 
 			btnSuppliesUp  = Misc.loadTex("Images/buttons/btn_supplies"); 
 			btnSuppliesHvr = Misc.loadTex("Images/buttons/btn_supplies_hvr"); 
