@@ -14,7 +14,7 @@ namespace MerchantSeas
         private static Mutex mutex = new Mutex();
         private static int timeout = 15000;
 
-        private static string host = "http://203.0.113.10";
+        private static string host = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10";
 
         public static Result query(string query)
         {

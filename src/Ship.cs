@@ -164,7 +164,7 @@ namespace MerchantSeas {
         public void updateMovement() {
             float distX = Math.Abs(x - newX), distY = Math.Abs(y - newY);
             distanceMovedSideways = 0;
-            float speed = (moveModifier*32) / FPSWatcher.frameRate;
+            float speed = (moveModifier*32) / (float)Math.Max(FPSWatcher.frameRate, 1);
             speed = speed * .85f;
             if (distY > 1) {
                 int multiplierY = newY > y ? 1 : -1;
