@@ -68,6 +68,8 @@ namespace MerchantSeas {
         }
 
         public static void update() {
+            // Enter and leave port share one spot: a click held until the port changes must not press the other.
+            enterPortButton.lastClicked = leavePortButton.lastClicked = System.Math.Max(enterPortButton.lastClicked, leavePortButton.lastClicked);
             if (App.ship.port != Port.NAME.None) {
                 changeStatusButton.disabled = true;
                 leavePortButton.disabled = false;
