@@ -16,7 +16,7 @@ class Program
     {
         string prefix = args.Length > 0 ? args[0] : "http://127.0.0.1:8088/";
         string connection = Environment.GetEnvironmentVariable("GAME_DB")
-            ?? "Server=127.0.0.1;Database=game;User ID=game;Password=game";
+            ?? "Server=/run/mysqld/mysqld.sock;Database=game;User ID=game;Password=game";
 
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add(prefix);
