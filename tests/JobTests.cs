@@ -98,6 +98,7 @@ public class JobTests
             store.slider.position.X = store.slider.rightBound;
             store.buySupplies(store.getSelectedAmount());
         });
+        Assert.Contains(store.slider, store.buttonList);
         Assert.Equal("200", Value("SELECT shpSupplies FROM Ships WHERE usrID=1"));
         Assert.Equal("4550", Value("SELECT shpGold FROM Ships WHERE usrID=1"));
     }
@@ -132,6 +133,7 @@ public class JobTests
     {
         Fresh("UPDATE Ships SET shpGold=10000, shpCargo1Type=6, shpCargo1=25, shpCargo2Type=1, shpCargo2=15 WHERE usrID=1");
         On(() => { UI.enterShipyard(); ((Shipyard)Port.currentStore).buy1(); });
+        Assert.NotNull(Port.currentStore.tex);
         Assert.Equal("2 7000 30 220 10 25 5", Value("SELECT CONCAT_WS(' ', shpType, shpGold, shpCargoHolds, shpSupplyHolds, shpCrew, shpCargo1, shpCargo2) FROM Ships WHERE usrID=1"));
         Assert.Equal("1", Value("SELECT s4sBought FROM ShipsForSale WHERE prtID=4 AND s4sType=2"));
     }

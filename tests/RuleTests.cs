@@ -129,4 +129,30 @@ public class RuleTests
         Assert.Equal("0", Value("SELECT COUNT(*) FROM ShipsForSale WHERE s4sBought=1"));
         Assert.Equal("1 2999", Value("SELECT CONCAT_WS(' ', shpType, shpGold) FROM Ships WHERE usrID=1"));
     }
+
+    [Fact]
+    public void PortButtonsOfferTheTavernAndCastleWhereTheyStandAndTheTownHallElsewhere()
+    {
+        Fresh();
+        On(UI.update);
+        Assert.Equal((false, false, true), (UI.enterTavernButton.disabled, UI.enterCastleButton.disabled, UI.enterInvestorButton.disabled));
+        Fresh("UPDATE Locations SET locID_x=52, locID_y=23, locAtPort=6 WHERE usrID=1");
+        On(() => { UI.leavePortButton.lastClicked = App.totalSeconds; UI.update(); });
+        Assert.Equal((true, true, false), (UI.enterTavernButton.disabled, UI.enterCastleButton.disabled, UI.enterInvestorButton.disabled));
+        Assert.Equal(UI.leavePortButton.lastClicked, UI.enterPortButton.lastClicked);
+    }
+
+    [Fact]
+    public void BeforeTheFirstFrameCountShipsJumpToTheirPlace()
+    {
+        Fresh();
+        On(() =>
+        {
+            FPSWatcher.frameRate = 0;
+            App.ship.newX = App.ship.x + 64;
+            App.ship.updateMovement();
+        });
+        Assert.Equal(App.ship.newX, App.ship.x);
+        Assert.True(float.IsFinite(App.ship.distanceMovedSideways));
+    }
 }
