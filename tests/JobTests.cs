@@ -198,6 +198,10 @@ public class JobTests
         Assert.Equal(3, shown.Count);
         Assert.Contains(shown, e => e.actionType == ChatLog.ACTIONTYPE.buy && e.userName == "anna");
         Assert.Contains(shown, e => e.text == "ahoy" && e.userName == "marco");
+        On(() => { for (int i = 0; i < 32; i++) ((Button)ChatLog.buttonList[0]).clickFunc(); });
+        Assert.Equal(ChatLog.logSize, ChatLog.logOffset);
+        On(() => { for (int i = 0; i < 32; i++) ((Button)ChatLog.buttonList[1]).clickFunc(); });
+        Assert.Equal(0, ChatLog.logOffset);
     }
 
     [Fact]
