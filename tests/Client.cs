@@ -7,7 +7,6 @@ using System.Runtime.ExceptionServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using MerchantSeas;
-using Microsoft.Xna.Framework.Graphics;
 using MySqlConnector;
 using Xunit;
 
@@ -90,12 +89,7 @@ public static class Client
         });
     }
 
-    public static void Sql(string sql)
-    {
-        using MySqlConnection db = new MySqlConnection(Environment.GetEnvironmentVariable("GAME_DB"));
-        db.Open();
-        new MySqlCommand(sql, db).ExecuteNonQuery();
-    }
+    public static void Sql(string sql) => Value(sql);
 
     public static string Value(string sql)
     {

@@ -2,7 +2,6 @@
 // (the EncryptQuery encoding, with the same placeholder key), runs them on MariaDB and answers in
 // the client's row format. It holds none of the game's rules.
 using System;
-using System.IO;
 using System.Net;
 using System.Text;
 using MySqlConnector;
