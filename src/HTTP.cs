@@ -20,51 +20,76 @@ namespace MerchantSeas
         {
             Result result = null;
             mutex.WaitOne();
-            LatencyWatcher.startTicks = DateTime.Now.Ticks;
+            try
+            {
+                LatencyWatcher.startTicks = DateTime.Now.Ticks;
 
-            query = EncryptQuery.Encrypt(query);
-            HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query);
-            string responseString = getResponseString(response);
-            response.Close();
+                query = EncryptQuery.Encrypt(query);
+                using (HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query))
+                {
+                    string responseString = getResponseString(response);
+                    response.Close();
 
-            List<Hashtable> rows = convertHTTPResponse(responseString);
-            result = new Result(rows);
+                    List<Hashtable> rows = convertHTTPResponse(responseString);
+                    result = new Result(rows);
+                }
 
-            LatencyWatcher.finishTicks = DateTime.Now.Ticks;
-            LatencyWatcher.calculate();
-            mutex.ReleaseMutex();
+                LatencyWatcher.finishTicks = DateTime.Now.Ticks;
+                LatencyWatcher.calculate();
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
             return result;
         }
 
-        public static Result safeQuery(string query, string safe)
+        // The first value is sent as safe (@text1), each further one as safe2 (@text2) and so on.
+        public static Result safeQuery(string query, params string[] safe)
         {
             Result result = null;
             mutex.WaitOne();
+            try
+            {
+                query = EncryptQuery.Encrypt(query);
 
-            query = EncryptQuery.Encrypt(query);
+                string values = "";
+                for (int i = 0; i < safe.Length; i++)
+                    values += "&safe" + (i == 0 ? "" : (i + 1).ToString()) + "=" + Uri.EscapeDataString(safe[i]);
+                using (HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query + values))
+                {
+                    string responseString = getResponseString(response);
+                    response.Close();
 
-            safe = safe.Replace("#", "%23");
-            safe = safe.Replace("&", "%26");
-            HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query + "&safe=" + safe);
-            string responseString = getResponseString(response);
-            response.Close();
-
-            List<Hashtable> rows = convertHTTPResponse(responseString);
-            result = new Result(rows);
-            mutex.ReleaseMutex();
+                    List<Hashtable> rows = convertHTTPResponse(responseString);
+                    result = new Result(rows);
+                }
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
             return result;
         }
 
         public static int getTime()
         {
             mutex.WaitOne();
-            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(host + "/time.aspx");
-            webRequest.Timeout = timeout;
-            HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
-            string responseString = getResponseString(response);
-            response.Close();
-            mutex.ReleaseMutex();
-            return Convert.ToInt32(responseString);
+            try
+            {
+                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(host + "/time.aspx");
+                webRequest.Timeout = timeout;
+                using (HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse())
+                {
+                    string responseString = getResponseString(response);
+                    response.Close();
+                    return Convert.ToInt32(responseString);
+                }
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
         }
 
         private static HttpWebResponse getWebResponse(string url)

@@ -189,7 +189,7 @@ namespace MerchantSeas
       // Enter
       if (ks.IsKeyDown(Keys.Enter) && last_ks.IsKeyUp(Keys.Enter))
       {
-        if (inputType == INPUT.name && userPass.Length <= 1)
+        if (inputType == INPUT.name && userName.Length >= 1)
         {
           inputType = INPUT.pass;
         }
@@ -253,7 +253,7 @@ namespace MerchantSeas
         return;
       }
 
-      Result r = HTTP.query("SELECT usrID FROM Users WHERE usrName='" + userName + "' AND usrPass='" + userPass + "';");
+      Result r = HTTP.safeQuery("SELECT usrID FROM Users WHERE usrName=@text1 AND usrPass=@text2;", userName, userPass);
 
       foreach (Hashtable h in r.rows)
       {
@@ -308,7 +308,7 @@ namespace MerchantSeas
 
     private static bool checkValidation()
     {
-      Result valQ = HTTP.query("SELECT emlValidated FROM Emails JOIN Users USING (usrID) WHERE usrName='" + userName + "' LIMIT 1;");
+      Result valQ = HTTP.safeQuery("SELECT emlValidated FROM Emails JOIN Users USING (usrID) WHERE usrName=@text1 LIMIT 1;", userName);
       foreach (Hashtable val in valQ.rows)
       {
         if (Misc.toInt(val["emlValidated"]) != 1)

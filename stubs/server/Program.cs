@@ -2,6 +2,7 @@
 // (the EncryptQuery encoding, with the same placeholder key), runs them on MariaDB and answers in
 // the client's row format. It holds none of the game's rules.
 using System;
+using System.Collections.Specialized;
 using System.Net;
 using System.Text;
 using MySqlConnector;
@@ -29,7 +30,7 @@ class Program
             if (path == "/time.aspx")
                 answer = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
             else if (path == "/command.aspx")
-                answer = Command(connection, context.Request.QueryString["query"], context.Request.QueryString["safe"]);
+                answer = Command(connection, context.Request.QueryString);
             else
                 answer = "";
             byte[] body = Encoding.UTF8.GetBytes(answer);
@@ -39,16 +40,17 @@ class Program
         }
     }
 
-    static string Command(string connection, string query, string safe)
+    // safe is the value of @text1, safe2 that of @text2, and so on.
+    static string Command(string connection, NameValueCollection values)
     {
         try
         {
-            string sql = Decode(query).Substring(10);
+            string sql = Decode(values["query"]).Substring(10);
             using MySqlConnection db = new MySqlConnection(connection);
             db.Open();
             using MySqlCommand command = new MySqlCommand(sql, db);
-            if (safe != null)
-                command.Parameters.AddWithValue("@text1", safe);
+            for (int i = 1; values["safe" + (i == 1 ? "" : i.ToString())] is string safe; i++)
+                command.Parameters.AddWithValue("@text" + i, safe);
             using MySqlDataReader reader = command.ExecuteReader();
             StringBuilder answer = new StringBuilder();
             do
