@@ -156,8 +156,8 @@ namespace MerchantSeas
             App.mouseLock++;
 
             Ship playerShip = App.ship;
-            Good buyGood = getGood(selectedType);
             getStoreData();
+            Good buyGood = getGood(selectedType);
             amount = Math.Min(amount, buyGood.amountAvailable); // prevent two people buying every last one
 
             int priceTotal = amount * buyGood.getPrice();
@@ -209,9 +209,6 @@ namespace MerchantSeas
 
             Ship playerShip = App.ship;
             Good sellGood = getGood(selectedType);
-
-            int priceTotal = amount * sellGood.getPrice();
-            int experienceGain = priceTotal / 15;
             Goods.TYPE type = sellGood.type;
 
             if (playerShip.cargo1Type != type && playerShip.cargo2Type != type)
@@ -221,12 +218,16 @@ namespace MerchantSeas
             }
 
             getStoreData();
+            sellGood = getGood(selectedType);
             amount = Math.Min(amount, sellGood.amountAvailable); // prevent two people buying every last one
             if (amount == 0)
             {
                 App.mouseLock--;
                 return;
             }
+
+            int priceTotal = amount * sellGood.getPrice();
+            int experienceGain = priceTotal / 15;
 
             if ((playerShip.cargo1Type == type && playerShip.cargo1 >= amount) ||
                 (playerShip.cargo2Type == type && playerShip.cargo2 >= amount))
@@ -326,9 +327,10 @@ namespace MerchantSeas
 
             Result res = HTTP.query("SELECT gdsBuySell, gdsAmount, gdsType FROM Goods WHERE prtID=" + prt + " ORDER BY gdsType;");
 
-            goodsList.Clear();
-            marketButtons.Clear();
-            hoverImages.Clear();
+            // The lists are filled anew and only then published, as draw enumerates them meanwhile.
+            List<Good> goods = new List<Good>();
+            List<Element> buttons = new List<Element>();
+            List<HoverImage> images = new List<HoverImage>();
 
             foreach (Hashtable info in res.rows)
             {
@@ -336,8 +338,9 @@ namespace MerchantSeas
                 int amount = Misc.toInt(info["gdsAmount"]);
                 PORTACTION buySell = (PORTACTION)Misc.toInt(info["gdsBuySell"]);
 
-                goodsList.Add(new Good(type, amount, buySell));
+                goods.Add(new Good(type, amount, buySell));
             }
+            goodsList = goods;
 
             int rank = 1;
             Good buyGood;
@@ -349,8 +352,8 @@ namespace MerchantSeas
                 {
                     int iconX = 21;
                     int iconY = 169 + (rank * 64);
-                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, marketButtons, "nocue", "click");
-                    hoverImages.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
+                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, buttons, "nocue", "click");
+                    images.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
                     rank++;
                 }
             }
@@ -363,11 +366,13 @@ namespace MerchantSeas
                 {
                     int iconX = 253;
                     int iconY = 169 + (rank * 64);
-                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, marketButtons, "nocue", "click");
-                    hoverImages.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
+                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, buttons, "nocue", "click");
+                    images.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
                     rank++;
                 }
             }
+            marketButtons = buttons;
+            hoverImages = images;
         }
 
 
