@@ -150,10 +150,9 @@ namespace MerchantSeas {
 				}
 			}
 
+			// Sort the allies before they are shown.
+			ports.Sort();
 			alliedPorts = ports;
-
-			// Sort the allies.
-			alliedPorts.Sort();
 
 			message = wrap("These are the ports throughout the world that are under our influence.");
 			displayType = INFOTYPE.alliedPorts;
@@ -268,10 +267,10 @@ namespace MerchantSeas {
 				users.Add(new UserInfo(name, level, nation, amount));
 			}
 
+			users.Sort();
 			bountyList = users;
 
 			message = wrap("Our nation will pay for the apprehension of the following people:");
-			bountyList.Sort();
 			displayType = INFOTYPE.bounties;
 			infoPan = bountyInfoPan;
 		}

@@ -164,13 +164,14 @@ namespace MerchantSeas
                 allButtons.AddRange(PlayerInfo.buttonList);
             }
 
-            if (Port.currentStore != null)
+            Store store = Port.currentStore;
+            if (store != null)
             {
-                allButtons.AddRange(Port.currentStore.buttonList);
+                allButtons.AddRange(store.buttonList);
 
-                if (Port.currentStore is Market)
+                if (store is Market)
                 {
-                    allButtons.AddRange(((Market)Port.currentStore).marketButtons);
+                    allButtons.AddRange(((Market)store).marketButtons);
                 }    
             }
         }

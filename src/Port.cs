@@ -96,8 +96,9 @@ namespace MerchantSeas
         }
 
         static public void update() {
-            if (currentStore != null) {
-                currentStore.update();
+            Store store = currentStore;
+            if (store != null) {
+                store.update();
             }
             if (App.ship.port != Port.NAME.None)
                 foreach (Building building in buildings[App.ship.port])
@@ -140,10 +141,11 @@ namespace MerchantSeas
         }
 
 		static public void drawStores() {
+            Store store = currentStore;
             if (App.ship.port == Port.NAME.None) {
                 return;
-            } else if (currentStore != null) {
-				currentStore.draw();
+            } else if (store != null) {
+				store.draw();
             }
         }
         static public void setCapitals() {
@@ -456,7 +458,7 @@ namespace MerchantSeas
         }
 		static public String getAllyString(Nation.NAME nation, NAME name) {
 			if (capitals[name] == Nation.NAME.Spain) {
-				return "Loyal to Spain";
+				return "Capital of Spain";
 			} else if (capitals[name] == Nation.NAME.Italy) {
 				return "Capital of Italy";
 			} else if (capitals[name] == Nation.NAME.Turkey) {

@@ -111,7 +111,7 @@ namespace MerchantSeas {
         public int getMaxCanBuy() {
             Ship player = App.ship;
 
-            Int32 goldAmount = player.gold / cost;
+            Int32 goldAmount = player.gold / getSuppliesCost();
             Int32 max = (Int32) MathHelper.Min((float) goldAmount, (float) player.getSuppliesOpen());
             return max;
         }

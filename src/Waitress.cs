@@ -18,6 +18,7 @@ namespace MerchantSeas
 
         public Waitress(int id)
         {
+            this.id = id;
             tex = Misc.loadTex("Images/portraits/npcs/pub/" + id);
             name = ((NAME)id).ToString();
             setBalance();
