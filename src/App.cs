@@ -230,6 +230,7 @@ namespace MerchantSeas
 
         private void loadRemainingContent()
         {
+            spriteBatch.Dispose();
             spriteBatch = new SpriteBatch(graphics.GraphicsDevice);
             uiFont8 = Content.Load< SpriteFont >("Fonts/Pescadero8");
             uiFont10 = Content.Load< SpriteFont >("Fonts/Pescadero10");

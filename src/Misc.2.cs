@@ -188,7 +188,7 @@ namespace MerchantSeas
             // Runs a foreach loop for each word in the array.
             foreach (string str in com)
             {
-                if (font.MeasureString(line + str).Length() > width) // If a new line will not fit the whole text on the next line.
+                if (font.MeasureString(line + str).X > width) // If a new line will not fit the whole text on the next line.
                 {
                     wrappedlines += line + "\n"; // Adds the line to the result adding a "new line" character after it. 
                     line = ""; // Resets the line 

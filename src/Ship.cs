@@ -632,17 +632,20 @@ namespace MerchantSeas {
                 return;
             }
             Vector2 spot = new Vector2(currentX + changeX + originX, currentY + changeY + originY);
+            int step = 1;
             if (App.ship.moveModifier == 2) {//if the player is in the process of using "wind in the sails"
                 Vector2 spot2 = new Vector2(currentX + (changeX * App.ship.moveModifier) + originX, currentY + (changeY * App.ship.moveModifier) + originY);
-                if (Map.passable[spot2])
+                if (Map.passable[spot2]) {
                     spot = spot2;
+                    step = App.ship.moveModifier;
+                }
             }
             if (Map.passable[spot]) {
                 if (ship.supplies <= 0 && requireSupplies) {
                     HTTP.query("UPDATE Users JOIN Ships USING (usrID) SET usrDead=1, shpCargo1=0, shpCargo2=0, shpCargo1Type=0, shpCargo2Type=0 WHERE usrID=" + App.ship.id);
                 }
                 string turns = subtractTurns ? ", shpTurns=GREATEST(shpTurns-1, 0) " : "";
-                HTTP.query("UPDATE Locations JOIN Ships USING (usrID) SET locID_x=" + (currentX + changeX*App.ship.moveModifier) + ", locID_y=" + (currentY + changeY*App.ship.moveModifier) +
+                HTTP.query("UPDATE Locations JOIN Ships USING (usrID) SET locID_x=" + (currentX + changeX*step) + ", locID_y=" + (currentY + changeY*step) +
                     ", locFacing=" + (int)facing + turns + ", shpSupplies = GREATEST(0, shpSupplies-" + ship.crew / 5+ ") WHERE usrID=" + App.ship.id +" AND (locID_x != " + (currentX+changeX) + " OR locID_y != " + (currentY+changeY) + ")");
                 Ship.updateExploration(currentX, currentY);
                 Ship.updateExploration(currentX - 8, currentY);

@@ -14,7 +14,7 @@ namespace MerchantSeas {
             currentMusic = App.soundBank.GetCue("at_sea_night_2");
             targetMusic = currentMusic;
             clickCue = App.soundBank.GetCue("click");
-            clickCue = App.soundBank.GetCue("hover");
+            hoverCue = App.soundBank.GetCue("hover");
             rainCue = App.soundBank.GetCue("rain_1");
             wavesCue = App.soundBank.GetCue("rain_1");
             App.engine.GetCategory("Waves").SetVolume(0);
@@ -118,11 +118,11 @@ namespace MerchantSeas {
         }
 
         /// <summary>
-        /// Only starts a fade when the name differs from the playing cue, so calling this every
-        /// frame is harmless.
+        /// Only starts a fade when the name differs from the playing and the targeted cue, so
+        /// calling this every frame is harmless.
         /// </summary>
         public static void setMusicTo(string name) {
-            if (currentMusic.Name != name) {
+            if (currentMusic.Name != name && targetMusic.Name != name) {
                 targetMusic = App.soundBank.GetCue(name);
                 fadeOut = true;
                 fadeIn = false;

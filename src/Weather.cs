@@ -155,7 +155,11 @@ namespace MerchantSeas
 			if (cloudPosX >= 1024)
 			{
 				cloudPosX -= 1024;
-			}	
+			}
+			else if (cloudPosX < 0)
+			{
+				cloudPosX += 1024;
+			}
 		}
 		public static void updateRain ()
 		{
