@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using MerchantSeas;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -126,6 +128,18 @@ public class JobTests
         });
         Assert.Equal("4980 0", Value("SELECT CONCAT_WS(' ', shpGold, shpCargo2) FROM Ships WHERE usrID=1"));
         Assert.Equal("170", Value("SELECT gdsAmount FROM Goods WHERE prtID=4 AND gdsType=1"));
+
+        // Another captain leaves 3 of the stock shown, while the slots are being drawn.
+        Sql("UPDATE Goods SET gdsAmount=3 WHERE prtID=4 AND gdsType=6");
+        List<Element>.Enumerator drawing = market.marketButtons.GetEnumerator();
+        drawing.MoveNext();
+        On(() =>
+        {
+            slot(Goods.TYPE.Weapons).activate();
+            market.buy(market.getSelectedAmount());
+        });
+        Assert.True(drawing.MoveNext());
+        Assert.Equal("6 13", Value("SELECT CONCAT_WS(' ', shpCargo1Type, shpCargo1) FROM Ships WHERE usrID=1"));
     }
 
     [Fact]
@@ -265,11 +279,14 @@ public class JobTests
         On(() =>
         {
             App.showDarkness = true;
+            Weather.cloudPosX = 1;
+            App.ship.distanceMovedSideways = 4;
             Weather.setWeather();
             Weather.update();
         });
         Assert.Equal((Weather.TIME.midnight, Weather.TYPE.rain), (Weather.time, Weather.type));
         Assert.True(Weather.darkness > 0 && Weather.rainVisibility > 0);
+        Assert.InRange(Weather.cloudPosX, 0, 1024);
         On(() => { App.ship.port = Port.NAME.Tunis; Sound.setMusic(); });
         Assert.Equal("desert_town", Sound.targetMusic.Name);
     }
@@ -288,8 +305,9 @@ public class JobTests
         Shown(box);
 
         box = Dismiss("Error occured");
-        On(() => MerchantSeas.Debug.logException(new Exception("a test failure")));
+        On(() => Assert.ThrowsAny<Exception>(() => HTTP.query("SELECT nothing FROM Nowhere")));
         Shown(box);
-        Assert.Equal("1", Value("SELECT COUNT(*) FROM Exceptions WHERE excText LIKE '%a test failure%'"));
+        Assert.Equal("1", Value("SELECT COUNT(*) FROM Exceptions WHERE excText LIKE '%Invalid query submission.%'"));
+        Assert.True(Task.Run(HTTP.getTime).Wait(10000), "the failed query kept the server's lock");
     }
 }

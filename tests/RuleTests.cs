@@ -117,6 +117,9 @@ public class RuleTests
         Fresh("UPDATE Locations SET locID_x=6, locAtPort=0 WHERE usrID=1");
         On(() => { App.ship.direction = Ship.DIRECTION.left; Ship.submitMovement(); });
         Assert.Equal("6 300", Value("SELECT CONCAT_WS(' ', locID_x, shpTurns) FROM Locations JOIN Ships USING (usrID) WHERE usrID=1"));
+        Fresh("UPDATE Locations SET locID_x=7, locAtPort=0 WHERE usrID=1");
+        On(() => { App.ship.moveModifier = 2; App.ship.direction = Ship.DIRECTION.left; Ship.submitMovement(); });
+        Assert.Equal("6", Value("SELECT locID_x FROM Locations WHERE usrID=1"));
     }
 
     [Fact]
