@@ -28,7 +28,6 @@ namespace MerchantSeas
                 using (HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query))
                 {
                     string responseString = getResponseString(response);
-                    response.Close();
 
                     List<Hashtable> rows = convertHTTPResponse(responseString);
                     result = new Result(rows);
@@ -59,7 +58,6 @@ namespace MerchantSeas
                 using (HttpWebResponse response = getWebResponse(host + "/command.aspx?query=" + query + values))
                 {
                     string responseString = getResponseString(response);
-                    response.Close();
 
                     List<Hashtable> rows = convertHTTPResponse(responseString);
                     result = new Result(rows);
@@ -82,7 +80,6 @@ namespace MerchantSeas
                 using (HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse())
                 {
                     string responseString = getResponseString(response);
-                    response.Close();
                     return Convert.ToInt32(responseString);
                 }
             }
