@@ -1,254 +1,220 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
-
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace MerchantSeas {
-    public class Element {
+namespace MerchantSeas
+{
+    public class Misc
+    {
+        #region Graphics Utilities
 
-        public enum TYPE { btn56 = 1, btn64, btn80, btn133, btnBrown, btnX, trans165, arrowLeft, arrowRight, arrowUp, arrowDown, supplies, market, shipyard, investor, pub, castle, btnMarketSlot, btn110 }
-
-        public Vector2 position;
-        public Texture2D tex;
-        public bool disabled = false;
-        public string tooltip = "";
-        public int tooltipX = 0;
-        public int tooltipY = 0;
-
-
-        public virtual void update() {
+        // Gives you a location in coordinates centered on the string.
+        public static Vector2 center(string text, Vector2 loc, SpriteFont font)
+        {
+            Vector2 size = font.MeasureString(text);
+            return new Vector2((int)(loc.X - size.X / 2), (int)(loc.Y - size.Y / 2));
         }
 
-
-        /// <summary> Draw the element onscreen. </summary>
-        public virtual void draw() {
+        // Gives you a location in coordinates centered on the string.
+        public static Vector2 centerX(string text, Vector2 loc, SpriteFont font)
+        {
+            Vector2 size = font.MeasureString(text);
+            return new Vector2((int)(loc.X - size.X / 2), loc.Y);
         }
 
-
-        /// <summary>
-        /// Adds the chosenElement to the supplied list.  An element is a graphical module like a button (e.g. one of the Supplies/Market/etc. at left).
-        /// Note that this calls The thread's function at click.  To create a fully threaded Element, you have to pass it the delegate method,
-        /// then call Threaded.call( delegate ) when you actually want the function executed.  This protects us from having hundreds of
-        /// threads running at the same time if the user starts clicking on buttons fast.
-        /// </summary>
-        /// <param name="panelX"> The panel's X position onscreen. </param>
-        /// <param name="panelY"> The panel's Y position onscreen. </param>
-        /// <param name="offsetX"> The element's X offset within the panel. </param>
-        /// <param name="offsetY"> The element's Y offset within the panel. </param>
-        /// <param name="elementType"> What Element we'd like to add, e.g. Element.TYPE.supplies. </param>
-        /// <param name="clickFunction"> The method we'd like to assign to this element. </param>
-        public static Button addToList(int panelX, int panelY, int offsetX, int offsetY, Element.TYPE elementType, float clickSpeed, ThreadStart clickFunction, List<Element> list) {
-            return addToList(panelX, panelY, offsetX, offsetY, elementType, clickSpeed, clickFunction, list, "hover", "click");
+        // Gives you a location in coordinates centered on the string.
+        public static Vector2 centerY(string text, Vector2 loc, SpriteFont font)
+        {
+            Vector2 size = font.MeasureString(text);
+            return new Vector2(loc.X, (int)(loc.Y - size.Y / 2));
         }
 
-
-        /// <summary>
-        /// Adds the chosenElement to the supplied list.  An element is a graphical module like a button (e.g. one of the Supplies/Market/etc. at left).
-        /// Note that this calls The thread's function at click.  To create a fully threaded Element, you have to pass it the delegate method,
-        /// then call Threaded.call( delegate ) when you actually want the function executed.  This protects us from having hundreds of
-        /// threads running at the same time if the user starts clicking on buttons fast.
-        /// </summary>
-        /// <param name="panelX"> The panel's X position onscreen. </param>
-        /// <param name="panelY"> The panel's Y position onscreen. </param>
-        /// <param name="offsetX"> The element's X offset within the panel. </param>
-        /// <param name="offsetY"> The element's Y offset within the panel. </param>
-        /// <param name="elementType"> What Element we'd like to add, e.g. Element.TYPE.supplies. </param>
-        /// <param name="clickFunction"> The method we'd like to assign to this element. </param>
-        public static Button addToList(int panelX, int panelY, int offsetX, int offsetY, Element.TYPE elementType, float clickSpeed, ThreadStart clickFunction, List<Element> list, string hoverCue, string clickCue) {
-            ButtonTex textures = getTextures(elementType);
-            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), textures.up, textures.hvr, textures.clk, (double)clickSpeed, new Button.ClickFunction(clickFunction), hoverCue, clickCue);
-            list.Add(b);
-            return b;
+        // Draws a string with a black shadow
+        // "center" is centered in both directions, "centerX" and "centerY" do as the name implies and can be used in conjunction
+        public static void shadow(SpriteFont font, string text, Vector2 loc, Color color)
+        {
+            shadow(font, text, loc, color, false);
         }
 
-
-        /// <summary>
-        /// Adds the chosenElement to the supplied list.  An element is a graphical module like a button (e.g. one of the Supplies/Market/etc. at left).
-        /// Note that this calls The thread's function at click.  To create a fully threaded Element, you have to pass it the delegate method,
-        /// then call Threaded.call( delegate ) when you actually want the function executed.  This protects us from having hundreds of
-        /// threads running at the same time if the user starts clicking on buttons fast.
-        /// </summary>
-        public static Button addToList(int panelX, int panelY, int offsetX, int offsetY, Texture2D up, Texture2D hvr, Texture2D clk,
-            float clickSpeed, ThreadStart clickFunction, List<Element> list) {
-            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), up, hvr, clk, (double)clickSpeed, new Button.ClickFunction(clickFunction));
-            list.Add(b);
-            return b;
+        public static void shadow(SpriteFont font, string text, Vector2 loc, Color color, bool center)
+        {
+            if (center)
+                loc = Misc.center(text, loc, font);
+            Vector2 shadow = new Vector2(loc.X + 1, loc.Y + 1);
+            App.spriteBatch.DrawString(font, text, shadow, Color.Black);
+            App.spriteBatch.DrawString(font, text, loc, color);
         }
 
-
-        /// <summary>
-        /// Adds a button on the market page to the supplied list.
-        /// </summary>
-        public static MarketButton addToList(int panelX, int panelY, int offsetX, int offsetY, Element.TYPE elementType, float clickSpeed, Goods.TYPE type,
-            List<Element> list, string hoverCue, string clickCue) {
-            ButtonTex textures = getTextures(elementType);
-            MarketButton b = new MarketButton(new Vector2(panelX + offsetX, panelY + offsetY), textures.up, textures.hvr, textures.clk, clickSpeed, type, hoverCue, clickCue);
-            list.Add(b);
-            return b;
+        public static void shadow(SpriteFont font, string text, Vector2 loc, Color color, bool centerX, bool centerY)
+        {
+            if (centerX)
+                loc = Misc.centerX(text, loc, font);
+            if (centerY)
+                loc = Misc.centerY(text, loc, font);
+            Vector2 shadow = new Vector2(loc.X + 1, loc.Y + 1);
+            App.spriteBatch.DrawString(font, text, shadow, Color.Black);
+            App.spriteBatch.DrawString(font, text, loc, color);
         }
 
-
-        /// <summary>
-        /// Adds a slider to the supplied list.
-        /// </summary>
-        /// <param name="panelX"> The panel's X position onscreen. </param>
-        /// <param name="panelY"> The panel's Y position onscreen. </param>
-        /// <param name="offsetX"> The element's X offset within the panel. </param>
-        /// <param name="offsetY"> The element's Y offset within the panel. </param>
-        /// <param name="leftBound"> The slider's left bound, relative to the panel. </param>
-        /// <param name="rightBound"> The slider's right bound, relative to the panel. </param>
-        public static Slider addToList(int panelX, int panelY, int offsetX, int offsetY, float leftBound, float rightBound, List<Element> list) {
-            leftBound = panelX + leftBound;
-            rightBound = panelX + rightBound;
-            Slider b = new Slider(new Vector2(panelX + offsetX, panelY + offsetY), Tex.sliderTex, leftBound, rightBound);
-            list.Add(b);
-            return b;
+        public static void shadow(SpriteFont font, string text, Vector2 loc, Color color, bool center, Color outlineColor)
+        {
+            if (center)
+                loc = Misc.center(text, loc, font);
+            Vector2 shadow = new Vector2(loc.X + 1, loc.Y + 1);
+            App.spriteBatch.DrawString(font, text, shadow, outlineColor);
+            App.spriteBatch.DrawString(font, text, loc, color);
         }
 
+        public static void outline(SpriteFont font, string text, Vector2 loc, Color color, bool center, float size)
+        {
+            if (center)
+                loc = Misc.center(text, loc, font);
 
-        /// <summary> Return the textures for a given element type, i.e. Tex.btnTrans165 for Element.TYPE.trans165. </summary>
-        public static ButtonTex getTextures(Element.TYPE type) {
-            ButtonTex buttonTex = null;
-
-            if (type == Element.TYPE.btn56) {
-                buttonTex = new ButtonTex(Tex.btn56Up, Tex.btn56Hvr, Tex.btn56Clk);
-            }
-
-            if (type == Element.TYPE.btn64) {
-                buttonTex = new ButtonTex(Tex.btn64Up, Tex.btn64Hvr, Tex.btn64Clk);
-            }
-
-            if (type == Element.TYPE.btn80) {
-                buttonTex = new ButtonTex(Tex.btn80Up, Tex.btn80Hvr, Tex.btn80Clk);
-            }
-
-            if (type == Element.TYPE.btn110) {
-                buttonTex = new ButtonTex(Tex.btn110Up, Tex.btn110Hvr, Tex.btn110Clk);
-            }
-
-            if (type == Element.TYPE.btn133) {
-                buttonTex = new ButtonTex(Tex.btn133Up, Tex.btn133Hvr, Tex.btn133Clk);
-            }
-
-            if (type == Element.TYPE.btnBrown) {
-                buttonTex = new ButtonTex(Tex.btnBrownUp, Tex.btnBrownHvr, Tex.btnBrownClk);
-            }
-
-            if (type == Element.TYPE.btnX) {
-                buttonTex = new ButtonTex(Tex.xTex, Tex.xTexHvr, Tex.xTexClk);
-            }
-
-            if (type == Element.TYPE.trans165) {
-                buttonTex = new ButtonTex(Tex.btnTrans165, Tex.btnTrans165, Tex.btnTrans165);
-            }
-
-            if (type == Element.TYPE.arrowLeft) {
-                buttonTex = new ButtonTex(Tex.arrowLeftUp, Tex.arrowLeftHvr, Tex.arrowLeftClk);
-            }
-
-            if (type == Element.TYPE.arrowRight) {
-                buttonTex = new ButtonTex(Tex.arrowRightUp, Tex.arrowRightHvr, Tex.arrowRightClk);
-            }
-
-            if (type == Element.TYPE.arrowUp) {
-                buttonTex = new ButtonTex(Tex.arrowUp, Tex.arrowUpHvr, Tex.arrowUpClk);
-            }
-
-            if (type == Element.TYPE.arrowDown) {
-                buttonTex = new ButtonTex(Tex.arrowDownUp, Tex.arrowDownHvr, Tex.arrowDownClk);
-            }
-
-            if (type == Element.TYPE.supplies) {
-                buttonTex = new ButtonTex(Tex.btnSuppliesUp, Tex.btnSuppliesHvr, Tex.btnSuppliesClk);
-            }
-
-            if (type == Element.TYPE.market) {
-                buttonTex = new ButtonTex(Tex.btnMarketUp, Tex.btnMarketHvr, Tex.btnMarketClk);
-            }
-
-            if (type == Element.TYPE.shipyard) {
-                buttonTex = new ButtonTex(Tex.btnShipyardUp, Tex.btnShipyardHvr, Tex.btnShipyardClk);
-            }
-
-            if (type == Element.TYPE.investor) {
-                buttonTex = new ButtonTex(Tex.btnInvestorUp, Tex.btnInvestorHvr, Tex.btnInvestorClk);
-            }
-
-            if (type == Element.TYPE.pub) {
-                buttonTex = new ButtonTex(Tex.btnTavernUp, Tex.btnTavernHvr, Tex.btnTavernClk);
-            }
-
-            if (type == Element.TYPE.castle) {
-                buttonTex = new ButtonTex(Tex.btnCastleUp, Tex.btnCastleHvr, Tex.btnCastleClk);
-            }
-
-            if (type == Element.TYPE.btnMarketSlot) {
-                buttonTex = new ButtonTex(Tex.btnMarketSlotUp, Tex.btnMarketSlotClk, Tex.btnMarketSlotClk);
-            }
-
-            return buttonTex;
+            App.spriteBatch.DrawString(font, text, new Vector2(loc.X - size, loc.Y), Color.Black);
+            App.spriteBatch.DrawString(font, text, new Vector2(loc.X + size, loc.Y), Color.Black);
+            App.spriteBatch.DrawString(font, text, new Vector2(loc.X, loc.Y - size), Color.Black);
+            App.spriteBatch.DrawString(font, text, new Vector2(loc.X, loc.Y + size), Color.Black);
+            App.spriteBatch.DrawString(font, text, loc, color);
         }
 
-
-        public void drawTooltip() {
-            if (tooltip.Length > 0) {
-                Vector2 tooltipPos = ((tooltipX == 0 && tooltipY == 0) ? MouseHandler.pos : new Vector2(tooltipX, tooltipY));
-                tooltipPos.Y = tooltipPos.Y - 30;
-                Misc.drawTooltip(tooltip, tooltipPos.X, tooltipPos.Y, false);
-            }
-        }
-    }
-
-
-    public class ButtonTex {
-        public Texture2D up;
-        public Texture2D hvr;
-        public Texture2D clk;
-
-
-        public ButtonTex(Texture2D up, Texture2D hvr, Texture2D clk) {
-            this.up = up;
-            this.hvr = hvr;
-            this.clk = clk;
-        }
-    }
-
-    public class Result {
-        public List<Hashtable> rows;
-
-        public Result(List<Hashtable> rows) {
-            this.rows = rows;
-        }
-
-        public String get(String key) {
-            return get(1, key);
-        }
-
-        public String get(int requestedRow, String key) {
-            int rowNum = 1;
-            Hashtable row = null;
-            foreach (Hashtable r in rows) {
-                if (rowNum == requestedRow) {
-                    row = r;
+        public static string drawInputString(SpriteFont font, string text, Vector2 loc, Color color, bool center, float size)
+        {
+            text = App.ship.name + ": " + text;
+            char[] charArray = text.ToCharArray();
+            Array.Reverse(charArray);
+            string copy = "";
+            foreach (char c in charArray)
+            {
+                if (App.uiFont10.MeasureString(copy + c).X < ChatInput.lineLength)
+                    copy += c;
+                else
                     break;
+            }
+            charArray = copy.ToCharArray();
+            Array.Reverse(charArray);
+            copy = new string(charArray);
+            Misc.shadow(font, copy, loc, color, center);
+            return copy;
+        }
+
+        public static void drawPrompt(SpriteFont font, Vector2 loc, Color color, float size, String displayString)
+        {
+            loc.X = loc.X + App.uiFont10.MeasureString(displayString).X;
+
+            if (App.totalSeconds % 1 >= .5)
+            {
+                outline(font, "_", loc, color, false, size);
+            }
+        }
+
+        // Draw textures
+        public static void drawTex(Texture2D tex, Vector2 loc, Color color, bool centerX, bool centerY)
+        {
+            if (centerX)
+                loc.X = loc.X - tex.Width / 2;
+            if (centerY)
+                loc.Y = loc.Y - tex.Height / 2;
+            App.spriteBatch.Draw(tex, loc, color);
+        }
+
+        public static void draw(Texture2D tex, float posX, float posY)
+        {
+            draw(tex, 0, 0, posX, posY);
+        }
+
+        public static void draw(Texture2D tex, float panelX, float panelY, float offsetX, float offsetY)
+        {
+            App.spriteBatch.Draw(tex, new Vector2(panelX + offsetX, panelY + offsetY), Color.White);
+        }
+
+        // Draws a slice of a texture using a rectangle
+        public static void draw(Texture2D tex, float panelX, float panelY, float offsetX, float offsetY, int width, int height)
+        {
+            Rectangle rect = new Rectangle((int)(panelX + offsetX), (int)(panelY + offsetY), width, height);
+            App.spriteBatch.Draw(tex, rect, null, Color.White);
+        }
+
+        #endregion
+
+        #region Conversion for object -> types
+
+        public static int toInt(Object field) { return Convert.ToInt32(field.ToString()); }
+
+        public static String toString(Object field) { return field.ToString(); }
+
+        public static bool toBool(Object field) { return Convert.ToBoolean(Convert.ToInt32(field.ToString())); }
+
+        public static DateTime toDate(Object field) { return DateTime.Parse(field.ToString()); }
+
+        #endregion
+
+        #region Utility fucntions
+
+        // Rounds a number to the 5's place
+        // ie. 6.432 -> 5, 39.12 -> 35, -63.7 -> -60, 34.11 -> 30, 1023.2 -> 1020
+        public static int round5(float num)
+        {
+            return (int)(num - (num % 5));
+        }
+
+        public static int round5(double num)
+        {
+            return (int)(num - (num % 5));
+        }
+
+        public static int unixTimestamp()
+        {
+            TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1);
+            return (int)t.TotalSeconds;
+        }
+
+        #endregion
+
+        #region Texture Management
+        public static Texture2D loadTex(string loc)
+        {
+            return App.content.Load<Texture2D>(loc);
+        }
+        #endregion
+
+        // Format text so it wraps nicely accross lines.
+        public static String wrapString(String text, int width, SpriteFont font)
+        {
+            const string whitespace = " "; // The whitespace character
+            string[] com = text.Split(whitespace.ToCharArray()); // Splits text into an array by using the whitespace character
+            string line = ""; // Creates a variable for a line
+            string wrappedlines = ""; // Creates a variable for the result to return
+            // Runs a foreach loop for each word in the array.
+            foreach (string str in com)
+            {
+                if (font.MeasureString(line + str).X > width) // If a new line will not fit the whole text on the next line.
+                {
+                    wrappedlines += line + "\n"; // Adds the line to the result adding a "new line" character after it. 
+                    line = ""; // Resets the line 
                 }
-                rowNum++;
+                line = line + str + ' '; // Adds the next word to the line. 
+            }
+            // Out of the foreach loop so after the loop is finished. 
+            wrappedlines += line; // Adds the rest of the line to the result.
+            return wrappedlines; // Returns the result when the function is finished.
+        }
+
+        // Tooltip drawing
+        public static void drawTooltip(string text, float x, float y, bool center)
+        {
+            int width = (int)App.uiFont10.MeasureString(text).X;
+            int height = (int)App.uiFont10.MeasureString(text).Y;
+            if (center)
+            {
+                x -= width / 2;
+                y -= height / 2;
             }
 
-            if (row == null) {
-                throw new Exception("The requested row num (" + requestedRow + ") was not found.  Key: " + key);
-            }
-
-            if (row[key] == null) {
-                throw new Exception("The requested key (" + key + " was not found in the resultset.");
-            }
-
-            return row[key].ToString();
+            // Draw background and text
+            App.spriteBatch.Draw(Tex.textDarkBackground, new Rectangle((int)x - 12, (int)y - 2, width + 24, height + 4), Color.White);
+            App.spriteBatch.Draw(Tex.textBackground, new Rectangle((int)x - 10, (int)y, width + 20, height), Color.White);
+            Misc.shadow(App.uiFont10, text, new Vector2(x, y), Color.White, false);
         }
     }
 }
