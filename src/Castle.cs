@@ -70,8 +70,8 @@ namespace MerchantSeas {
 			if (Port.currentStore is Castle) {
 				Ship shp = App.ship;
 				Misc.draw(tex, x, y);
-				Texture2D tex0 = Port.getPortrait(shp.port, NPC.TYPE.castle);
-				Misc.draw(tex0, x, y, 8F, 8F);
+				Texture2D portrait = Port.getPortrait(shp.port, NPC.TYPE.castle);
+				Misc.draw(portrait, x, y, 8F, 8F);
 
 				if (infoPan != null) {
 					Misc.draw(infoPan, x, y, 0F, 156F);
@@ -216,7 +216,7 @@ namespace MerchantSeas {
 			foreach (RelationsInfo ri in relationsList) {
 				Nation.NAME otherNation = (ri.nation1 == myNation ? ri.nation2 : ri.nation1);
 
-				Color NPCColor = Nation.getColor(otherNation);
+				Color nationColor = Nation.getColor(otherNation);
 
 				String status = "Neutral";
 				Color color = Color.White;
@@ -246,7 +246,7 @@ namespace MerchantSeas {
 					trendImg = trendDown;
 				}
 
-				Misc.shadow(App.uiFont12, "" + otherNation, new Vector2(x + 80, y + 213 + offset), NPCColor, true, true);
+				Misc.shadow(App.uiFont12, "" + otherNation, new Vector2(x + 80, y + 213 + offset), nationColor, true, true);
 				Misc.drawTex(trendImg, new Vector2(x + 190, y + 215 + offset), Color.White, true, true);
 				Misc.shadow(App.uiFont12, status, new Vector2(x + 272, y + 213 + offset), color, true, true);
 				offset += 38;
@@ -285,17 +285,17 @@ namespace MerchantSeas {
 			Misc.shadow(App.uiFont10, "Page " + pageNumber + " of " + numberOfPages, new Vector2(x + 159, y + 404), Color.White, true, true);
 
 			int offset = 0;
-			foreach (UserInfo pi in bountyList) {
+			foreach (UserInfo user in bountyList) {
 
-				Color NPCColor = Nation.getColor(pi.nation);
-				int index = bountyList.IndexOf(pi);
+				Color nationColor = Nation.getColor(user.nation);
+				int index = bountyList.IndexOf(user);
 				int minShowing = (pageNumber - 1) * pageSize;
 				int maxShowing = minShowing + 5;
 				if (index >= minShowing && index < maxShowing) {
 
-					Misc.shadow(App.uiFont12, "" + pi.name, new Vector2(x + 80, y + 213 + offset), NPCColor, true, true);
-					Misc.shadow(App.uiFont12, "" + pi.level, new Vector2(x + 190, y + 213 + offset), Color.White, true, true);
-					Misc.shadow(App.uiFont12, "" + pi.bounty, new Vector2(x + 272, y + 213 + offset), Color.White, true, true);
+					Misc.shadow(App.uiFont12, "" + user.name, new Vector2(x + 80, y + 213 + offset), nationColor, true, true);
+					Misc.shadow(App.uiFont12, "" + user.level, new Vector2(x + 190, y + 213 + offset), Color.White, true, true);
+					Misc.shadow(App.uiFont12, "" + user.bounty, new Vector2(x + 272, y + 213 + offset), Color.White, true, true);
 					offset += 38;
 				}
 			}

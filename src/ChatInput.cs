@@ -57,10 +57,10 @@ namespace MerchantSeas
                     for (int i = 0; i < KeyConvert.GetLength(0); i++) {
                         // Only keys not down last frame are added, so holding a key types it once.
                         if (k.ToString() == KeyConvert[i][0] && last_ks.IsKeyUp(k)) {
-                            int j = 1;
+                            int column = 1;
                             if ((keymap.Contains(Keys.LeftShift) || keymap.Contains(Keys.RightShift)) && KeyConvert[i].Length == 3)
-                                j = 2;
-                            inputString += KeyConvert[i][j];
+                                column = 2;
+                            inputString += KeyConvert[i][column];
                             // Stops scanning after the first matching row for this key.
                             break;
                         }

@@ -162,22 +162,22 @@ namespace MerchantSeas
           {
             if (key.ToString() == ChatInput.KeyConvert[i][0] && last_ks.IsKeyUp(key))
             {
-              int holder = 1;
+              int column = 1;
               //if the array from the keyconvert array at index i is a length of 3
               //then it has a shift character
               //either shift button works for shift
               if ((keymap.Contains(Keys.LeftShift) || keymap.Contains(Keys.RightShift)) && ChatInput.KeyConvert[i].Length == 3)
               {
-                holder = 2;
+                column = 2;
               }
 
               if (inputType == INPUT.name)
               {
-                userName += ChatInput.KeyConvert[i][holder];
+                userName += ChatInput.KeyConvert[i][column];
               }
               if (inputType == INPUT.pass)
               {
-                userPass += ChatInput.KeyConvert[i][holder];
+                userPass += ChatInput.KeyConvert[i][column];
               }
 
               break;
@@ -282,17 +282,17 @@ namespace MerchantSeas
 
     private static bool checkServerStatusAndVersion()
     {
-      Server.STATUS stat = Server.STATUS.up;
+      Server.STATUS status = Server.STATUS.up;
       int version = 0;
       string message = "";
-      Result st = HTTP.query("SELECT srvStatus, srvVersion, srvMessage FROM Server;");
-      foreach (Hashtable h in st.rows)
+      Result result = HTTP.query("SELECT srvStatus, srvVersion, srvMessage FROM Server;");
+      foreach (Hashtable h in result.rows)
       {
-        stat = (Server.STATUS)Misc.toInt(h["srvStatus"]);
+        status = (Server.STATUS)Misc.toInt(h["srvStatus"]);
         version = Misc.toInt(h["srvVersion"]);
         message = Misc.toString(h["srvMessage"]);
       }
-      if (stat != Server.STATUS.up)
+      if (status != Server.STATUS.up)
       {
         // Simply show the server's message
         App.MessageBox(new IntPtr(0), message, "Server down", 0);

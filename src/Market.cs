@@ -199,9 +199,9 @@ namespace MerchantSeas
             App.mouseLock--;
         }
 
-        public void sell(object amountOject)
+        public void sell(object amountObject)
         {
-            int amount = (int)amountOject;
+            int amount = (int)amountObject;
             if (selectedType == Goods.TYPE.None || amount == 0)
                 return;
 

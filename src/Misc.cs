@@ -149,7 +149,7 @@ namespace MerchantSeas
 
         #endregion
 
-        #region Utility fucntions
+        #region Utility functions
 
         // Rounds a number to the 5's place
         // ie. 6.432 -> 5, 39.12 -> 35, -63.7 -> -60, 34.11 -> 30, 1023.2 -> 1020

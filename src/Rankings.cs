@@ -99,8 +99,8 @@ namespace MerchantSeas {
 				foreach (Hashtable playerStats in r.rows) {
 					names[row] = Misc.toString(playerStats["usrName"]);
 					nations[row] = ((Nation.NAME)Misc.toInt(playerStats["usrNation"])).ToString();
-					int x = Misc.toInt(playerStats["shpExperience"]);
-					amount[row] = Ship.getLevel(x).ToString();
+					int experience = Misc.toInt(playerStats["shpExperience"]);
+					amount[row] = Ship.getLevel(experience).ToString();
 					row++;
 				}
 			}
@@ -111,10 +111,10 @@ namespace MerchantSeas {
 				foreach (Hashtable playerStats in r.rows) {
 					names[row] = Misc.toString(playerStats["usrName"]);
 					nations[row] = ((Nation.NAME)Misc.toInt(playerStats["usrNation"])).ToString();
-					int x = Misc.toInt(playerStats["shpGold"]);
-					float y = (float)x / 10000;
-					y = y >= 10 ? (float)Math.Round(y, 0) : (float)Math.Round(y, 1);
-					amount[row] = y.ToString();
+					int gold = Misc.toInt(playerStats["shpGold"]);
+					float goldBars = (float)gold / 10000;
+					goldBars = goldBars >= 10 ? (float)Math.Round(goldBars, 0) : (float)Math.Round(goldBars, 1);
+					amount[row] = goldBars.ToString();
 					row++;
 				}
 			}

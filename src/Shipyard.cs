@@ -113,11 +113,11 @@ namespace MerchantSeas
         Misc.shadow(App.uiFont12, s.supplies.ToString(), new Vector2(this.x + 333, this.y + 152 + count * 64), Color.White, true, true);
         Misc.shadow(App.uiFont12, s.crew.ToString(), new Vector2(this.x + 381, this.y + 152 + count * 64), Color.White, true, true);
 
-        int g = s.cost / 10000;
-        int c = s.cost % 10000;
+        int gold = s.cost / 10000;
+        int coins = s.cost % 10000;
 
-        Misc.shadow(App.uiFont12, g.ToString(), new Vector2(this.x + 437, this.y + 152 + count * 64), Color.Yellow, true, true);
-        Misc.shadow(App.uiFont12, c.ToString(), new Vector2(this.x + 484, this.y + 152 + count * 64), Color.Yellow, true, true);
+        Misc.shadow(App.uiFont12, gold.ToString(), new Vector2(this.x + 437, this.y + 152 + count * 64), Color.Yellow, true, true);
+        Misc.shadow(App.uiFont12, coins.ToString(), new Vector2(this.x + 484, this.y + 152 + count * 64), Color.Yellow, true, true);
         ++count;
       }
     }

@@ -20,9 +20,9 @@ namespace MerchantSeas {
             App.engine.GetCategory("Waves").SetVolume(0);
             App.engine.GetCategory("Rain").SetVolume(0);
             App.engine.GetCategory("UI").SetVolume(0.5f);
-            AudioCategory m = App.engine.GetCategory("Music");
+            AudioCategory musicCategory = App.engine.GetCategory("Music");
             musicVolume = 0;
-            m.SetVolume(musicVolume);
+            musicCategory.SetVolume(musicVolume);
         }
 
         /// <summary>
@@ -39,11 +39,11 @@ namespace MerchantSeas {
             adjustWavesVolume();
             setMusic();
 
-            AudioCategory m = App.engine.GetCategory("Music");
+            AudioCategory musicCategory = App.engine.GetCategory("Music");
             if (App.musicOn) {
-                m.SetVolume(musicVolume);
+                musicCategory.SetVolume(musicVolume);
             } else {
-                m.SetVolume(0);
+                musicCategory.SetVolume(0);
             }
         }
 

@@ -18,8 +18,8 @@ namespace MerchantSeas {
 
         public Supplies(int portID) : base(282, 150){
              
-            var gpc = getSuppliesCost();
-            message = wrap("How many supplies do you want to purchase?  They are " + gpc + " gold a barrel.");
+            var barrelCost = getSuppliesCost();
+            message = wrap("How many supplies do you want to purchase?  They are " + barrelCost + " gold a barrel.");
         }
 
         public static float sliderX;

@@ -315,7 +315,7 @@ namespace MerchantSeas
                 return;
             }
 
-            var t = HTTP.query("SELECT prtID, gdsBuySell, gdsType, TIMEDIFF(NOW(), gdsArrivalTime) as diff FROM Goods ORDER BY gdsArrivalTime DESC LIMIT 6;");
+            var result = HTTP.query("SELECT prtID, gdsBuySell, gdsType, TIMEDIFF(NOW(), gdsArrivalTime) as diff FROM Goods ORDER BY gdsArrivalTime DESC LIMIT 6;");
 
             shipmentInfoList.Clear();
 
@@ -327,7 +327,7 @@ namespace MerchantSeas
 
             int days; int hours; int minutes;
 
-            foreach (Hashtable row in t.rows)
+            foreach (Hashtable row in result.rows)
             {
                 port = (Port.NAME)Misc.toInt(row["prtID"]);
                 buySell = (Market.PORTACTION)Misc.toInt(row["gdsBuySell"]);
@@ -371,7 +371,7 @@ namespace MerchantSeas
                 return;
             }
 
-            var t = HTTP.query("SELECT prtID, s4sType, TIMEDIFF(NOW(), s4sArrivalTime) as diff FROM ShipsForSale ORDER BY s4sArrivalTime DESC LIMIT 6;");
+            var result = HTTP.query("SELECT prtID, s4sType, TIMEDIFF(NOW(), s4sArrivalTime) as diff FROM ShipsForSale ORDER BY s4sArrivalTime DESC LIMIT 6;");
 
             shipyardInfoList.Clear();
 
@@ -382,7 +382,7 @@ namespace MerchantSeas
 
             int days; int hours; int minutes;
 
-            foreach (Hashtable row in t.rows)
+            foreach (Hashtable row in result.rows)
             {
                 port = (Port.NAME)Misc.toInt(row["prtID"]);
                 type = (Ship.TYPE)Misc.toInt(row["s4sType"]);

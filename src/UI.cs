@@ -37,11 +37,11 @@ namespace MerchantSeas {
             enterInvestorButton = Element.addToList(0, 0, 724, 717, Element.TYPE.investor, 1f, enterInvestorWrapper, buttonList);
             enterTavernButton = Element.addToList(0, 0, 771, 717, Element.TYPE.pub, 1f, enterTavernWrapper, buttonList);
             enterCastleButton = Element.addToList(0, 0, 817, 717, Element.TYPE.castle, 1f, enterCastleWrapper, buttonList);
-            Texture2D t1 = Misc.loadTex("Images/UI/dump_cargo_blank");
-            Texture2D t2 = Misc.loadTex("Images/UI/dump_cargo");
-            Texture2D t3 = Misc.loadTex("Images/UI/dump_cargo");
+            Texture2D dumpCargoUp = Misc.loadTex("Images/UI/dump_cargo_blank");
+            Texture2D dumpCargoHvr = Misc.loadTex("Images/UI/dump_cargo");
+            Texture2D dumpCargoClk = Misc.loadTex("Images/UI/dump_cargo");
             Texture2D hoverTex = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 125, 30);
-            Element.addToList(0, 0, 136, 662, t1, t2, t3, 1f, DumpCargo.displayDumpCargoMenu, buttonList);
+            Element.addToList(0, 0, 136, 662, dumpCargoUp, dumpCargoHvr, dumpCargoClk, 1f, DumpCargo.displayDumpCargoMenu, buttonList);
             hoverImages.Add(new HoverImage(hoverTex, new Vector2(8, 663), "Number of cargo holds in use"));
             hoverImages.Add(new HoverImage(hoverTex, new Vector2(8, 696), "Supplies available to feed your crew"));
             hoverImages.Add(new HoverImage(hoverTex, new Vector2(8, 731), "Number of crew.  Every 5 crew consumes 1 barrel of supplies per movement."));
@@ -228,11 +228,11 @@ namespace MerchantSeas {
             if (App.ship.port != Port.NAME.None || App.ship.getNearbyPort() != Port.NAME.None) {
                 Port.NAME portName = (App.ship.port != Port.NAME.None) ? App.ship.port : App.ship.getNearbyPort();
                 Nation.NAME nation = Port.allies[portName];
-                string level2 = "(Level " + Port.levels[portName] + "/" + Port.levelMax[portName] + ")";
+                string portLevel = "(Level " + Port.levels[portName] + "/" + Port.levelMax[portName] + ")";
                 Color color = Nation.getColor(nation);
                 Misc.shadow(App.uiFont14, portName.ToString(), new Vector2(512, 21), color, true);
                 Misc.shadow(App.uiFont10, Port.getAllyString(nation, portName) ?? "", new Vector2(512, 49), Color.White, true);
-                Misc.shadow(App.uiFont10, level2, new Vector2(512, 69), Color.White, true);
+                Misc.shadow(App.uiFont10, portLevel, new Vector2(512, 69), Color.White, true);
             }
         }
 

@@ -26,8 +26,8 @@ namespace MerchantSeas
 
         public void setBalance()
         {
-            Result t = HTTP.query("SELECT balAmount FROM Balance WHERE usrID=" + App.ship.id + " AND prtID=" + (int)App.ship.port);
-            foreach (Hashtable row in t.rows)
+            Result result = HTTP.query("SELECT balAmount FROM Balance WHERE usrID=" + App.ship.id + " AND prtID=" + (int)App.ship.port);
+            foreach (Hashtable row in result.rows)
             {
                 balance = Convert.ToInt32(row["balAmount"]);
             }
