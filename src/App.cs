@@ -80,8 +80,7 @@ namespace MerchantSeas
             App.staticID = 1;
             App.game = this;
 
-            TimeSpan time = new TimeSpan();
-            this.InactiveSleepTime = time;
+            this.InactiveSleepTime = new TimeSpan();
 
             int serverTime = HTTP.getTime();
             timeOffset = serverTime - Misc.unixTimestamp();

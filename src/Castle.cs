@@ -68,9 +68,8 @@ namespace MerchantSeas {
 		public override void draw() {
 			// Make sure this is the current store.
 			if (Port.currentStore is Castle) {
-				Ship shp = App.ship;
 				Misc.draw(tex, x, y);
-				Texture2D portrait = Port.getPortrait(shp.port, NPC.TYPE.castle);
+				Texture2D portrait = Port.getPortrait(App.ship.port, NPC.TYPE.castle);
 				Misc.draw(portrait, x, y, 8F, 8F);
 
 				if (infoPan != null) {
@@ -303,8 +302,7 @@ namespace MerchantSeas {
 
 
 		public int getLastPage(int count) {
-			int returnInt = (count - 1) / 5 + 1;
-			return returnInt;
+			return (count - 1) / 5 + 1;
 		}
 
 

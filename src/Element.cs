@@ -61,7 +61,7 @@ namespace MerchantSeas {
         /// <param name="clickFunction"> The method we'd like to assign to this element. </param>
         public static Button addToList(int panelX, int panelY, int offsetX, int offsetY, Element.TYPE elementType, float clickSpeed, ThreadStart clickFunction, List<Element> list, string hoverCue, string clickCue) {
             ButtonTex textures = getTextures(elementType);
-            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), textures.up, textures.hvr, textures.clk, (double)clickSpeed, new Button.ClickFunction(clickFunction), hoverCue, clickCue);
+            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), textures.up, textures.hvr, textures.clk, clickSpeed, new Button.ClickFunction(clickFunction), hoverCue, clickCue);
             list.Add(b);
             return b;
         }
@@ -75,7 +75,7 @@ namespace MerchantSeas {
         /// </summary>
         public static Button addToList(int panelX, int panelY, int offsetX, int offsetY, Texture2D up, Texture2D hvr, Texture2D clk,
             float clickSpeed, ThreadStart clickFunction, List<Element> list) {
-            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), up, hvr, clk, (double)clickSpeed, new Button.ClickFunction(clickFunction));
+            Button b = new Button(new Vector2(panelX + offsetX, panelY + offsetY), up, hvr, clk, clickSpeed, new Button.ClickFunction(clickFunction));
             list.Add(b);
             return b;
         }

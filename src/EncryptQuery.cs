@@ -12,14 +12,12 @@ namespace MerchantSeas
         public static string Encrypt(string textToEncrypt) {
             textToEncrypt = (Misc.unixTimestamp()+App.timeOffset) + textToEncrypt;
 
-            StringBuilder inSb = new StringBuilder(textToEncrypt);
             StringBuilder outSb = new StringBuilder(textToEncrypt.Length * 3);
             Char c;
             for (int i = 0; i < textToEncrypt.Length; i++) {
-                c = inSb[i];                
+                c = textToEncrypt[i];
                 int ci = c + keyArray[i%100];
-                string cTemp = ci.ToString("000");                
-                outSb.Append(cTemp);
+                outSb.Append(ci.ToString("000"));
             }
 
             return outSb.ToString();

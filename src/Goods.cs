@@ -38,7 +38,6 @@ namespace MerchantSeas {
 			buyPrices[TYPE.Gold] = 156;
 			basePrices[Market.PORTACTION.Buy] = buyPrices;
 			basePrices[Market.PORTACTION.Sell] = sellPrices;
-			return;
 		}
 
 	}

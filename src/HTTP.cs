@@ -91,11 +91,9 @@ namespace MerchantSeas
 
         private static HttpWebResponse getWebResponse(string url)
         {
-            HttpWebResponse response = null;
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Timeout = timeout;
-            response = (HttpWebResponse)webRequest.GetResponse();
-            return response;
+            return (HttpWebResponse)webRequest.GetResponse();
         }
 
         private static string getResponseString(HttpWebResponse response)
@@ -103,15 +101,13 @@ namespace MerchantSeas
             Stream responseStream = response.GetResponseStream();
             StringBuilder output = new StringBuilder();
             byte[] buffer = new byte[8192];
-            string tempString = null;
             int count;
             do
             {
                 count = responseStream.Read(buffer, 0, buffer.Length);
                 if (count != 0)
                 {
-                    tempString = Encoding.ASCII.GetString(buffer, 0, count);
-                    output.Append(tempString);
+                    output.Append(Encoding.ASCII.GetString(buffer, 0, count));
                 }
             } while (count > 0); // any more data to read?
 

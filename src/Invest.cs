@@ -48,11 +48,9 @@ namespace MerchantSeas {
             }
         }
 
-        new public void drawText() {
+        public void drawText() {
             // Store contents
-            Ship ship = App.ship;
-            int shipPort = (int)ship.port;
-            Port.NAME port = (Port.NAME)shipPort;
+            Port.NAME port = App.ship.port;
             Misc.shadow(App.uiFont14, "Investor", new Vector2(x + 271, y + 22), Color.Yellow, true, true);
             Misc.shadow(App.uiFont14, message, new Vector2(x + 133, y + 46), Color.White, false, false);
 
@@ -82,8 +80,7 @@ namespace MerchantSeas {
         }
 
         public int getSelectedAmount() {
-            int amount = (int)(getMaxCanInvest() * slider.percent());
-            return amount;
+            return (int)(getMaxCanInvest() * slider.percent());
         }
 
         public int getMaxCanInvest() {

@@ -97,9 +97,6 @@ namespace MerchantSeas
 
         public void drawText()
         {
-            Ship playerShip = App.ship;
-            int prt = (int)playerShip.port;
-
             Misc.shadow(App.uiFont14, "Market", new Vector2(x + 271, y + 22), Color.Yellow);
             Misc.shadow(App.uiFont14, message, new Vector2(x + 133, y + 48), Color.White, false, false);
             Misc.shadow(App.uiFont14, "Port Sells", new Vector2(x + 118, y + 199), Color.Yellow);
@@ -128,10 +125,9 @@ namespace MerchantSeas
             {
                 if (good.type != Goods.TYPE.None)
                 {
-                    Good sellGood = good;
-                    int rank = getRank(sellGood);
-                    Misc.shadow(App.uiFont14, "" + sellGood.amountAvailable, new Vector2(x + 101, y + 190 + (rank * 64)), Color.White);
-                    Misc.shadow(App.uiFont14, "" + sellGood.getPrice(), new Vector2(x + 170, y + 190 + (rank * 64)), Color.Yellow);
+                    int rank = getRank(good);
+                    Misc.shadow(App.uiFont14, "" + good.amountAvailable, new Vector2(x + 101, y + 190 + (rank * 64)), Color.White);
+                    Misc.shadow(App.uiFont14, "" + good.getPrice(), new Vector2(x + 170, y + 190 + (rank * 64)), Color.Yellow);
                 }
             }
 
@@ -139,10 +135,9 @@ namespace MerchantSeas
             {
                 if (good.type != Goods.TYPE.None)
                 {
-                    Good buyGood = good;
-                    int rank = getRank(buyGood);
-                    Misc.shadow(App.uiFont14, "" + buyGood.amountAvailable, new Vector2(x + 333, y + 190 + (rank * 64)), Color.White);
-                    Misc.shadow(App.uiFont14, "" + buyGood.getPrice(), new Vector2(x + 402, y + 190 + (rank * 64)), Color.Yellow);
+                    int rank = getRank(good);
+                    Misc.shadow(App.uiFont14, "" + good.amountAvailable, new Vector2(x + 333, y + 190 + (rank * 64)), Color.White);
+                    Misc.shadow(App.uiFont14, "" + good.getPrice(), new Vector2(x + 402, y + 190 + (rank * 64)), Color.Yellow);
                 }
             }
         }
@@ -284,8 +279,7 @@ namespace MerchantSeas
             if (tgtGood.buyOrSell == PORTACTION.Buy)
                 max = getMaxCanSell();
 
-            int amount = (int)(max * slider.percent());
-            return amount;
+            return (int)(max * slider.percent());
         }
 
         public int getMaxCanBuy()
@@ -343,17 +337,15 @@ namespace MerchantSeas
             goodsList = goods;
 
             int rank = 1;
-            Good buyGood;
 
             foreach (Good good in getGoods(PORTACTION.Sell))
             {
-                buyGood = good;
-                if (buyGood.type != Goods.TYPE.None)
+                if (good.type != Goods.TYPE.None)
                 {
                     int iconX = 21;
                     int iconY = 169 + (rank * 64);
-                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, buttons, "nocue", "click");
-                    images.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
+                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, good.type, buttons, "nocue", "click");
+                    images.Add(new HoverImage(good.tex, new Vector2(x + iconX + 5, y + iconY + 5), good.type.ToString()));
                     rank++;
                 }
             }
@@ -361,13 +353,12 @@ namespace MerchantSeas
             rank = 1;
             foreach (Good good in getGoods(PORTACTION.Buy))
             {
-                buyGood = good;
-                if (buyGood.type != Goods.TYPE.None)
+                if (good.type != Goods.TYPE.None)
                 {
                     int iconX = 253;
                     int iconY = 169 + (rank * 64);
-                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, buyGood.type, buttons, "nocue", "click");
-                    images.Add(new HoverImage(buyGood.tex, new Vector2(x + iconX + 5, y + iconY + 5), buyGood.type.ToString()));
+                    Element.addToList(x, y, iconX, iconY, Element.TYPE.btnMarketSlot, 1.0f, good.type, buttons, "nocue", "click");
+                    images.Add(new HoverImage(good.tex, new Vector2(x + iconX + 5, y + iconY + 5), good.type.ToString()));
                     rank++;
                 }
             }

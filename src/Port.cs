@@ -369,13 +369,11 @@ namespace MerchantSeas
 
         static public void getPortData() {
             Result result = HTTP.query("SELECT prtID, couID, invAmount, prtLevel, prtLevelMax, prtWaitress, prtAlly, prtLoyalty FROM Investments JOIN Ports USING (prtID);");
-            Hashtable row;
             int prt, cou;
             NAME portName;
             Nation.NAME nation;
             int amount, level, levelMax, waitress, ally, loyalty;
-            foreach (Hashtable ht in result.rows) {
-                row = ht;
+            foreach (Hashtable row in result.rows) {
                 prt = Misc.toInt(row["prtID"]);
                 cou = Misc.toInt(row["couID"]);
                 amount = Misc.toInt(row["invAmount"]);
@@ -396,8 +394,7 @@ namespace MerchantSeas
             result = HTTP.query("SELECT prtID, couID, invAmount FROM Investments GROUP BY prtID,couID ORDER BY prtID ASC, invAmount DESC;");
             int rank = 1;
             int prevPrt = 0;
-            foreach (Hashtable ht in result.rows) {
-                row = ht;
+            foreach (Hashtable row in result.rows) {
                 prt = Misc.toInt(row["prtID"]);
                 cou = Misc.toInt(row["couID"]);
                 amount = Misc.toInt(row["invAmount"]);

@@ -90,7 +90,7 @@ namespace MerchantSeas {
                 supplies = Misc.toInt(row["shpSupplies"]);
                 cargo1Type=(Goods.TYPE)Misc.toInt(row["shpCargo1Type"]);
                 cargo1 = Misc.toInt(row["shpCargo1"]);
-                cargo2Type=(Goods.TYPE)Misc.toInt((row["shpCargo2Type"]));
+                cargo2Type=(Goods.TYPE)Misc.toInt(row["shpCargo2Type"]);
                 cargo2 = Misc.toInt(row["shpCargo2"]);
                 gold = Misc.toInt(row["shpGold"]);
                 experience = Misc.toInt(row["shpExperience"]);
@@ -220,7 +220,7 @@ namespace MerchantSeas {
                 setTextures();
             }
             currentTex = texRight;
-            layerDepth = ((float)y) / 10000f;
+            layerDepth = y / 10000f;
             if (facing==FACING.left) {
                 currentTex = texLeft;
                 currentOrigin = leftOrigin;
@@ -237,11 +237,9 @@ namespace MerchantSeas {
                 currentTex = texDown;
                 currentOrigin = downOrigin;
             }
-            float offsetY = 0;
-            Vector2 drawLocation = new Vector2(x + 16, y + 16 + offsetY);
-            float scalar = 1f;
+            Vector2 drawLocation = new Vector2(x + 16, y + 16);
             if (active && port == Port.NAME.None) {
-                Camera.drawRelative(currentTex, drawLocation, null, Color.White, 0, currentOrigin, scalar, SpriteEffects.None, layerDepth);
+                Camera.drawRelative(currentTex, drawLocation, null, Color.White, 0, currentOrigin, 1f, SpriteEffects.None, layerDepth);
             }
             
             if (App.ship.id == id && target != 0) { //Draw grid of lighter blue circles indicating where the player might attack
@@ -405,8 +403,8 @@ namespace MerchantSeas {
 
         public void setTextures() {
             texRight = texturesRight[type];
-            texLeft = texturesLeft[type]; ;
-            texUp = texturesUp[type]; ;
+            texLeft = texturesLeft[type];
+            texUp = texturesUp[type];
             texDown = texturesDown[type];
             //update the origins, too
             leftOrigin = leftOrigins[type];
@@ -724,8 +722,7 @@ namespace MerchantSeas {
                 return App.ships[userID];
             }
             else {
-                Ship ship = new Ship(userID);
-                return ship;
+                return new Ship(userID);
             }
         }
 

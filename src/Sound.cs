@@ -66,7 +66,7 @@ namespace MerchantSeas {
                 rainCategory.SetVolume(0);
             }
             else {
-                rainCategory.SetVolume((float)Weather.rainVisibility / 100 * 2);
+                rainCategory.SetVolume(Weather.rainVisibility / 100 * 2);
             }
         }
 
@@ -91,7 +91,6 @@ namespace MerchantSeas {
         /// targeted.
         /// </summary>
         public static void setMusic() {
-            AudioCategory musicCategory = App.engine.GetCategory("Music");
             Port.NAME portName = App.ship.port;
             Port.TYPE portType;
             if (portName != Port.NAME.None) {

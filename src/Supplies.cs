@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using MerchantSeas;
 using System.Collections;
 
 
@@ -104,16 +103,14 @@ namespace MerchantSeas {
         }
 
         public int getSelectedAmount() {
-            Int32 max = (Int32) ((float)getMaxCanBuy() * slider.percent());                                                
-            return max;
+            return (Int32)(getMaxCanBuy() * slider.percent());
         }
 
         public int getMaxCanBuy() {
             Ship player = App.ship;
 
             Int32 goldAmount = player.gold / getSuppliesCost();
-            Int32 max = (Int32) MathHelper.Min((float) goldAmount, (float) player.getSuppliesOpen());
-            return max;
+            return MathHelper.Min(goldAmount, player.getSuppliesOpen());
         }
 
         public void buySuppliesWrapper(Int32 amount) {

@@ -71,7 +71,7 @@ namespace MerchantSeas
             Element.addToList(x, y, 425, 5, Element.TYPE.btnX, 1f, Port.leaveStore, buttonList);
             slider = Element.addToList(x, y, 20, 445, 20f, 220f, buttonList);
 
-            if (!sliderX.Equals(0))
+            if (sliderX != 0)
             {
                 slider.position.X = sliderX;
             }
@@ -96,8 +96,6 @@ namespace MerchantSeas
         {
             if (Port.currentStore is Tavern)
             {
-                var ship = App.ship;
-
                 Misc.draw(tex, x, y);
                 Misc.draw(waitress.tex, x, y, 8, 8);
 
@@ -117,9 +115,6 @@ namespace MerchantSeas
 
         public void drawText()
         {
-            var ship = App.ship;
-
-            var port = ship.port;
             Misc.shadow(App.uiFont14, "Tavern", new Vector2((x + 271), (y + 22)), Color.Yellow, true, true);
             Misc.shadow(App.uiFont14, waitress.name + ":", new Vector2((x + 135), (y + 42)), Color.Yellow, false, false);
             Misc.shadow(App.uiFont14, message, new Vector2((x + 135), (y + 72)), Color.White, false, false);
@@ -286,8 +281,7 @@ namespace MerchantSeas
         public int getSelectedAmount()
         {
             int maxAmount = Math.Min(App.ship.gold, 5000);
-            int amount = (int)(maxAmount * slider.percent());
-            return amount;
+            return (int)(maxAmount * slider.percent());
         }
 
         public bool checkBalance(int cost)
@@ -469,7 +463,7 @@ namespace MerchantSeas
 
         public int getFavorWidth()
         {
-            float width = ((float)waitress.balance / 10000f) * 285;
+            float width = (waitress.balance / 10000f) * 285;
             width = Math.Min(width, 285);
             width = Math.Max(width, 0);
 

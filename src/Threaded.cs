@@ -7,7 +7,7 @@ namespace MerchantSeas {
     /// </summary>
     public class Threaded {
         public static void call(ParameterizedThreadStart ts, object param) {
-            Thread t1 = new Thread(new ParameterizedThreadStart(ts));
+            Thread t1 = new Thread(ts);
             t1.Start(param);
         }
 

@@ -41,7 +41,7 @@ namespace MerchantSeas
 			setWeather();
 
 			darknessTexture = new Texture2D(App.graphicsDeviceManager.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
-			darknessTexture.SetData(new Color[] { new Color((byte)0, (byte)0, (byte)0, (byte)0) });
+			darknessTexture.SetData(new Color[] { new Color(0, 0, 0, 0) });
 			
 			cloudTexture = Misc.loadTex("Images/weather/clouds");
 
