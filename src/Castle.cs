@@ -17,7 +17,6 @@ namespace MerchantSeas {
 
 		public Button leftArrow;
 		public Button rightArrow;
-		public int textDisplayWidth = 300;
 
 		public List<PortInfo> alliedPorts = new List<PortInfo>();
 		public List<UserInfo> bountyList = new List<UserInfo>();

@@ -22,8 +22,6 @@ namespace MerchantSeas
         public Button buyButton;
         public List<Good> goodsList = new List<Good>();
 
-        public int textDisplayWidth = 310;
-
         public Market(int prtID = 0)
             : base(282, 100)
         {

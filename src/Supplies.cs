@@ -13,8 +13,6 @@ namespace MerchantSeas {
         public Button buyButton;
         public static int cost = 5;
 
-        public int textDisplayWidth = 310;
-
         public Supplies(int portID) : base(282, 150){
              
             var barrelCost = getSuppliesCost();

@@ -29,7 +29,6 @@ namespace MerchantSeas
 
         public Button buyButton;
         public INFOTYPE displayType = INFOTYPE.none;
-        public int textDisplayWidth = 300;
         public List<string> rumorList = new List<string>();
         public static List<int> recentlyHeardRumors = new List<int>();
 
