@@ -192,7 +192,7 @@ namespace MerchantSeas {
 			foreach (PortInfo pi in alliedPorts) {
 				int index = alliedPorts.IndexOf(pi);
 				int minShowing = (pageNumber - 1) * pageSize;
-				int maxShowing = minShowing + 5;
+				int maxShowing = minShowing + pageSize;
 				if (index >= minShowing && index < maxShowing) {
 					Misc.shadow(App.uiFont12, "" + pi.name, new Vector2(x + 80, y + 213 + offset), myColor, true, true);
 					Misc.shadow(App.uiFont12, "" + pi.level, new Vector2(x + 190, y + 213 + offset), Color.White, true, true);
@@ -288,7 +288,7 @@ namespace MerchantSeas {
 				Color nationColor = Nation.getColor(user.nation);
 				int index = bountyList.IndexOf(user);
 				int minShowing = (pageNumber - 1) * pageSize;
-				int maxShowing = minShowing + 5;
+				int maxShowing = minShowing + pageSize;
 				if (index >= minShowing && index < maxShowing) {
 
 					Misc.shadow(App.uiFont12, "" + user.name, new Vector2(x + 80, y + 213 + offset), nationColor, true, true);
@@ -301,7 +301,7 @@ namespace MerchantSeas {
 
 
 		public int getLastPage(int count) {
-			return (count - 1) / 5 + 1;
+			return (count - 1) / pageSize + 1;
 		}
 
 

@@ -92,7 +92,7 @@ namespace MerchantSeas
                 foreach( String s in drawList )
                 {
                     //Left aligned, increment down
-                    if(i >= logOffset && i < logOffset + 4)
+                    if(i >= logOffset && i < logOffset + logMsgCount)
                     {
                         y = 714 - line*16;
 

@@ -58,7 +58,7 @@ namespace MerchantSeas
       HTTP.query("UPDATE Locations SET " +
         "locID_x=" + (capVec.X + 1) + ", " +
         "locID_y=" + (capVec.Y + 1) + ", " +
-        "locFacing=2, " +
+        "locFacing=" + (int)Ship.FACING.right + ", " +
         "locAtPort=" + (int)capital +
         " WHERE usrID=" + myship.id
       );

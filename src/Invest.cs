@@ -98,7 +98,7 @@ namespace MerchantSeas {
                 return; // don't have enough gold
             }
             // Log
-            HTTP.query("INSERT INTO Log (usrID, logActionType, logAmount, logPort, logText) VALUES(" + ship.id + ", 6, " + amount + ", " + (int)ship.port + ", 'You have made an investment in the port.');");
+            HTTP.query("INSERT INTO Log (usrID, logActionType, logAmount, logPort, logText) VALUES(" + ship.id + ", " + (int)ChatLog.ACTIONTYPE.invest + ", " + amount + ", " + (int)ship.port + ", 'You have made an investment in the port.');");
             // Subtract gold in database
             HTTP.query("UPDATE Ships SET shpGold = shpGold - " + amount + " WHERE usrID=" + ship.id + ";");
             // Update port investment in database

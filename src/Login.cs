@@ -70,11 +70,11 @@ namespace MerchantSeas
       if (submitLogin)
       {
         App.game.graphics.GraphicsDevice.Clear(Color.Black);
-        App.spriteBatch.Draw(blackTexture, new Vector2(0, 0), new Rectangle(0, 0, 1024, 768), Color.White);
+        App.spriteBatch.Draw(blackTexture, new Vector2(0, 0), new Rectangle(0, 0, App.windowWidth, App.windowHeight), Color.White);
       }
       else
       {
-        App.spriteBatch.Draw(blackTexture, new Vector2(0, 0), new Rectangle(0, 0, 1024, 768), Color.White);
+        App.spriteBatch.Draw(blackTexture, new Vector2(0, 0), new Rectangle(0, 0, App.windowWidth, App.windowHeight), Color.White);
         App.spriteBatch.Draw(loginTex, new Vector2(0, 0), Color.White);
         foreach (Element button in buttonList)
         {

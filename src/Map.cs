@@ -59,7 +59,7 @@ namespace MerchantSeas
         {
             foreach (MapTile mapTile in mapTiles)
             {
-                if (mapTile.x - Camera.x >= -320 && mapTile.x - Camera.x <= 1024 && mapTile.y - Camera.y >= -320 && mapTile.y - Camera.y <= 768)
+                if (mapTile.x - Camera.x >= -320 && mapTile.x - Camera.x <= App.windowWidth && mapTile.y - Camera.y >= -320 && mapTile.y - Camera.y <= App.windowHeight)
                 {
                     Camera.drawRelative(mapTile.tex, new Vector2(mapTile.x, mapTile.y));
                     if (App.game.debugPassable)

@@ -48,7 +48,7 @@ namespace MerchantSeas
 
                 addActiveButtons(allButtons);
 
-                if ((int)App.ship.port != 0 && Port.currentStore == null)
+                if (App.ship.port != Port.NAME.None && Port.currentStore == null)
                 {
                     foreach (Building b in Port.buildings[App.ship.port])
                     {

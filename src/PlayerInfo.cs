@@ -47,7 +47,7 @@ namespace MerchantSeas
             if (selectedPlayer != 0)
             {
                 Ship ship = Ship.get(selectedPlayer);
-                if (ship.port != 0 || !ship.active)
+                if (ship.port != Port.NAME.None || !ship.active)
                 {
                     selectedPlayer = 0;
                     return;

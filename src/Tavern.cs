@@ -45,7 +45,7 @@ namespace MerchantSeas
             {
                 message = "Welcome back, sailor. \nLet me know if I can get \nanything for you.";
             }
-            else if (waitress.balance < 10000)
+            else if (waitress.balance < balanceThreshold)
             {
                 message = "Oh, hello " + App.ship.name + "! \nIt's great to see you again. \nNeed any information?";
             }

@@ -61,7 +61,7 @@ namespace MerchantSeas
 		public static void draw ()
 		{
 			float cloudOpacity = (cloudVisibility / 100);
-			if ((int)App.ship.port == 0 && App.showClouds)
+			if (App.ship.port == Port.NAME.None && App.showClouds)
 			{
 				App.spriteBatch.Draw(cloudTexture, new Vector2(cloudPosX - 1024, 0f), null, new Color(255f, 255f, 255f, cloudOpacity), 0f, new Vector2(0, 0), 1f, SpriteEffects.None, 0f);
 				App.spriteBatch.Draw(cloudTexture, new Vector2(cloudPosX, 0f), null, new Color(255f, 255f, 255f, cloudOpacity), 0f, new Vector2(0, 0), 1f, SpriteEffects.None, 0f);
@@ -73,7 +73,7 @@ namespace MerchantSeas
 				App.spriteBatch.Draw(currentTexture, new Vector2(0, 0), null, new Color(255f, 255f, 255f, rainVisibility / 100), 0, new Vector2(0,0), 1, SpriteEffects.None, 0);
 			}
 			darknessTexture.SetData(new Color[] { new Color(0f, 0f, 0f, darkness / 100) });
-			App.spriteBatch.Draw(darknessTexture, new Vector2(0, 0), new Rectangle(0, 0, 1024, 768), Color.White);
+			App.spriteBatch.Draw(darknessTexture, new Vector2(0, 0), new Rectangle(0, 0, App.windowWidth, App.windowHeight), Color.White);
 		}
 		public static void setWeather ()
 		{
