@@ -12,18 +12,18 @@ using Microsoft.Xna.Framework.Media;
 namespace MerchantSeas
 {
     /// <summary>
-    /// Интерфейс для просмотра текущих игроков.
+    /// The window that lists the players online now.
     /// </summary>
     public class CurrentPlayers
     {
-        public static List<Element> buttonList = new List<Element>(); //Кнопки.
+        public static List<Element> buttonList = new List<Element>(); //Buttons.
 
         public static int x = 320;
         public static int y = 95;
 
-        public static Texture2D tex; //Картинка. 
+        public static Texture2D tex; //Background picture.
         
-        public static Button xButton; //Кнопка закрытия интерфейса.
+        public static Button xButton; //Button that closes the window.
 
         public static string[] names = new string[10];
         public static string[] level = new string[10];
@@ -31,13 +31,13 @@ namespace MerchantSeas
         public static int page = 1;
 
         /// <summary>
-        /// Загружает данные для отрисовки.
+        /// Loads what the window draws.
         /// </summary>
         public static void loadContent() 
         {
             tex = Misc.loadTex("Images/UI/current_players");
 
-            //Создаём кнопки.
+            //Create the buttons.
             Element.addToList(x, y, 48, 437, Element.TYPE.arrowLeft, 0.5f, scrollLeft, buttonList);
             Element.addToList(x, y, 313, 437, Element.TYPE.arrowRight, 0.5f, scrollRight, buttonList);
             Element.addToList(x, y, 346, 7, Element.TYPE.btnX, 1.0f, hideCurrentPlayers, buttonList);
@@ -46,12 +46,12 @@ namespace MerchantSeas
         }
 
         /// <summary>
-        /// Обновление интерфейса и всех обработчиков.
+        /// Updates the window and its handlers.
         /// </summary>
         public static void update() { }
 
         /// <summary>
-        /// Отрисовка интерфейса.
+        /// Draws the window.
         /// </summary>
         public static void draw()
         {
@@ -65,11 +65,11 @@ namespace MerchantSeas
         }
 
         /// <summary>
-        /// Отрисовка текста.
+        /// Draws the text.
         /// </summary>
         public static void drawText()
         {
-            //Шапка.
+            //Header.
 
             Misc.shadow(App.uiFont16, "#", new Vector2(x + 68, y + 43), Color.Yellow, true, true);
             Misc.shadow(App.uiFont12, "Player Name", new Vector2(x + 153, y + 43), Color.Yellow, true, true);
@@ -80,7 +80,7 @@ namespace MerchantSeas
             {
                 Color colour = Nation.getColor(nations[i]);
 
-                //Данные.
+                //Row data.
                 Misc.shadow(App.uiFont12, "" + (i + 1 + (page - 1) * 10), new Vector2(x + 69, y + 95 + i * 34), Color.White, true, true);
                 Misc.shadow(App.uiFont12, names[i], new Vector2(x + 153, y + 95 + i * 34), Color.White, true, true);
                 Misc.shadow(App.uiFont12, level[i], new Vector2(x + 238, y + 95 + i * 34), Color.White, true, true);
@@ -94,7 +94,7 @@ namespace MerchantSeas
             {
                 if (String.IsNullOrEmpty(names[i]))
                 {
-                    //Выводим прочерки для свободных слотов.
+                    //Dashes for the empty slots.
                     Misc.shadow(App.uiFont12, "-", new Vector2(x + 153, y + 95 + i * 34), Color.White, true, true);
                     Misc.shadow(App.uiFont12, "-", new Vector2(x + 238, y + 95 + i * 34), Color.White, true, true);
                     Misc.shadow(App.uiFont12, "-", new Vector2(x + 292, y + 95 + i * 34), Color.White, true, true);
@@ -107,7 +107,7 @@ namespace MerchantSeas
         }
         
         /// <summary>
-        /// Листает страницу с игроками назад.
+        /// Turns back a page of players.
         /// </summary>
         public static void scrollLeft() 
         {
@@ -119,7 +119,7 @@ namespace MerchantSeas
         }
 
         /// <summary>
-        /// Листает страницу с игроками вперёд.
+        /// Turns forward a page of players.
         /// </summary>
         public static void scrollRight() 
         {
@@ -128,7 +128,7 @@ namespace MerchantSeas
         }
 
         /// <summary>
-        /// Закрывает окно с текущими.
+        /// Closes the current players window.
         /// </summary>
         public static void hideCurrentPlayers()
         {
@@ -136,7 +136,7 @@ namespace MerchantSeas
         }
 
         /// <summary>
-        /// Выводит информацию о текущих игроках.
+        /// Reads the current players of this page from the server.
         /// </summary>
         public static void setData()
         {
