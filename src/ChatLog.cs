@@ -174,10 +174,10 @@ namespace MerchantSeas
             const string whitespace = " "; 
 
             string line = "";
-            string[] com = text.Split(whitespace.ToCharArray()); 
+            string[] words = text.Split(whitespace.ToCharArray()); 
             List<string> wrappedlines = new List<string>(); 
 
-            foreach (string str in com) 
+            foreach (string str in words) 
             {
                 if (App.uiFont10.MeasureString(line + str).Length() > ChatInput.lineLength)
                 {

@@ -182,11 +182,11 @@ namespace MerchantSeas
         public static String wrapString(String text, int width, SpriteFont font)
         {
             const string whitespace = " "; // The whitespace character
-            string[] com = text.Split(whitespace.ToCharArray()); // Splits text into an array by using the whitespace character
+            string[] words = text.Split(whitespace.ToCharArray()); // Splits text into an array by using the whitespace character
             string line = ""; // Creates a variable for a line
             string wrappedlines = ""; // Creates a variable for the result to return
             // Runs a foreach loop for each word in the array.
-            foreach (string str in com)
+            foreach (string str in words)
             {
                 if (font.MeasureString(line + str).X > width) // If a new line will not fit the whole text on the next line.
                 {

@@ -414,18 +414,18 @@ namespace MerchantSeas {
         }
 
         public void drawLights(Vector2 drawLocation, float layerDepth) {
-            Random rand; double randoTime;
+            Random rand; double roll;
             if (Weather.darkness >= 15 && !lightsOn) {
                 rand = new Random();
-                randoTime = rand.NextDouble();
-                if (randoTime <= .01) {
+                roll = rand.NextDouble();
+                if (roll <= .01) {
                     lightsOn = true;
                 }
             }
             if (Weather.darkness <= 8 && lightsOn) {
                 rand = new Random();
-                randoTime = rand.NextDouble();
-                if (randoTime <= .01) {
+                roll = rand.NextDouble();
+                if (roll <= .01) {
                     lightsOn = false;
                 }
             }
