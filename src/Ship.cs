@@ -276,9 +276,6 @@ namespace MerchantSeas {
                     Vector2 healthBarLocation = new Vector2(nameLocation.X, nameLocation.Y + 7 + lifebarTex.Height/2);
                     Misc.shadow(App.uiFont10, health + "", healthBarLocation, Color.White, true);
                 }
-                if (anchored) {
-                    Vector2 lengthName = App.uiFont10.MeasureString(name);
-                }
             }
         }
 
